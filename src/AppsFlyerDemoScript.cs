@@ -1,0 +1,8 @@
+/*
+ * Empty component: adding it to a GameObject adds no behavior.
+ */
+using UnityEngine;
+
+public class AppsFlyerDemoScript : MonoBehaviour
+{	
+}

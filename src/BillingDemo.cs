@@ -1,0 +1,8 @@
+/*
+ * Component with no fields or methods, so attaching it changes nothing.
+ */
+using UnityEngine;
+
+public class BillingDemo : MonoBehaviour {
+
+}
