@@ -13,6 +13,11 @@ public class PsdkLocalConfig
 
 	private Dictionary<string, object> _psdkConfig;
 
+	public PsdkLocalConfig(string json)
+	{
+		_psdkConfig = Json.Deserialize(json) as Dictionary<string, object>;
+	}
+
 	public string GetString(string[] path, string def)
 	{
 		object obj=Get(path);

@@ -24,9 +24,6 @@ public class Thing : MonoBehaviour {
 				}
 			}
 		}
-		// The Bounds object is destroyed only on a miss. Unity then reports the field as null, so
-		// the next call builds a new one.
-		DestroyImmediate (Bounds.gameObject);
 		return false;
 	}
 }

@@ -34,7 +34,7 @@ namespace CoinRush
                 if (arg2.gameObject.CompareTag("Player"))
                 {
                     Coin.Instance.HitObstacle(arg1.gameObject);
-                    CoinRush.Logging.SendDeltaEvent.LogObstacleInfo(arg1.gameObject.name);
+                    Logging.SendDeltaEvent.LogObstacleInfo(arg1.gameObject.name);
                 }
                 else if (!arg2.gameObject.CompareTag("Enemy"))
                 {
@@ -59,7 +59,7 @@ namespace CoinRush
             if (arg1.CompareTag("Player") && arg2.gameObject.CompareTag("Enemy"))
             {
                 Coin.Instance.HitObstacle(arg1.gameObject);
-                CoinRush.Logging.SendDeltaEvent.LogObstacleInfo(arg2.gameObject.name);
+                Logging.SendDeltaEvent.LogObstacleInfo(arg2.gameObject.name);
             }
 
             // A floor-to-detector contact may arrive as a collision here or as a trigger below,

@@ -42,6 +42,16 @@ namespace HyperCasual
             }
         }
 
+        /// <summary>
+        /// Keeps the configuration the test's request answered, saved as JSON in the same way as
+        /// Group, under "&lt;test_key&gt;_configuration".
+        /// </summary>
+        public void HandleReceivedConfiguration(Dictionary<string, object> data)
+        {
+            PlayerPrefs.SetString($"{test_key}_configuration", new MiniJSON.MiniJSON(data).ToString());
+            PlayerPrefs.Save();
+        }
+
         public bool DidSendRemoveUsers { 
             get
             {

@@ -79,6 +79,17 @@ namespace HyperCasual
 		{
 			Dictionary<string, object> data = null;
 
+			// The decision is sent once the PSDK is ready; a player who should be excluded gets no
+			// request and reports no group.
+			yield return new WaitUntil(() => PSDKWrapper.IsPsdkReady);
+			LogDNA.Send(decisionPoint, GenerateDecisionEventData());
+			if (ShouldBeExcluded())
+			{
+				SetState("Excluded");
+				OnRecievedConfiguration.Invoke(testData, string.Empty);
+				yield break;
+			}
+
 			// The success callback fills data, and the WaitUntil below checks it every frame
 			// before going on.
 			_ = PSDK.RequestPersistentConfiguration(testData.test_key, c => { data = c; }, error => { });
@@ -91,7 +102,9 @@ namespace HyperCasual
 
 			testData.HandleReceivedConfiguration(data);
 
-			GetGroupNameFromIncomingData(data);
+			testData.Group = GetGroupNameFromIncomingData(data);
+			SetState("Included");
+			OnRecievedConfiguration.Invoke(testData, LoadSavedGroup(testData));
 
 			yield break;
 		}

@@ -73,9 +73,11 @@ namespace CoinRush.Components {
         #region Life Cycle
 
         public void Update() {
+            CheckBackButtonPressed();
         }
 
         private void CheckBackButtonPressed() {
+            if (Input.GetKeyDown(KeyCode.Escape)) HandleBackPressed();
         }
 
         public bool IsPauseBlocked() {
@@ -471,7 +473,7 @@ namespace CoinRush.Components {
             Debug.LogFormat("RunManager::Handling Run Completed");
             this.Raise(RunCompleted);
             this.Raise(RunFinished);
-            yield return StartCoroutine(GetComponent<LevelFinishManager>().HandleCoin());
+            yield return GetComponent<LevelFinishManager>().HandleCoin();
             this.GetComponent<LevelFunnelManager>().HandleRunCompleted();
             Coin.Instance.ToggleTrailRenderer(false);
             levelInterfaceManager.ShowLevelCompletedMenu();
@@ -504,7 +506,7 @@ namespace CoinRush.Components {
         }
 
         private IEnumerator PerformLoad() {
-            yield return StartCoroutine(this.GetComponent<LevelFinishManager>().ResetEndSegmentLocation());
+            yield return this.GetComponent<LevelFinishManager>().ResetEndSegmentLocation();
             InitializeNextRun();
         }
 

@@ -1,5 +1,5 @@
 /*
- * Builds analytics event data for mission start, completion and failure and sends a rating-popup
+ * Sends analytics event data for mission start, completion and failure and for a rating-popup
  * result through LogDNA.Send. The mission methods pipe one new dictionary through a chain of
  * extension methods, and each step writes its own keys and returns the same dictionary. Segment
  * and obstacle details come from static fields that LogSegmentsInfo and LogObstacleInfo must set
@@ -92,10 +92,10 @@ namespace CoinRush.Logging
         /// </summary>
         public static void MissionCompleted()
         {
-            AddSkinInfo(
+            LogDNA.Send(EventNames.missionCompleted, AddSkinInfo(
                 AddLevelScoreXP(
                     AddMissionStartType(
-                        AddMissionBase(new Dictionary<string, object>()))));
+                        AddMissionBase(new Dictionary<string, object>())))));
         }
 
         /// <summary>
@@ -104,20 +104,20 @@ namespace CoinRush.Logging
         /// </summary>
         public static void MissionFailed()
         {
-            AddSkinInfo(
+            LogDNA.Send(EventNames.missionFailed, AddSkinInfo(
                 AddObstacleInfo(
                     AddSegmentsInfo(
                             AddLevelScoreXP(
                                 AddMissionStartType(
-                                    AddMissionBase(new Dictionary<string, object>()))))));
+                                    AddMissionBase(new Dictionary<string, object>())))))));
         }
 
         public static void MissionStarted(string segmentName = "")
         {
-            AddSkinInfo(
+            LogDNA.Send(EventNames.missionStarted, AddSkinInfo(
                 AddLevelScoreXP(
                     AddMissionStartType(
-                        AddMissionBase(new Dictionary<string, object>()))));
+                        AddMissionBase(new Dictionary<string, object>())))));
         }
 
 

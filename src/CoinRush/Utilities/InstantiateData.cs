@@ -9,7 +9,7 @@ namespace CoinRush.Utilities
 {
     public static class InstantiateData
     {
-        public static T Perform<T>(T target)
+        public static T Perform<T>(this T target)
             where T : ScriptableObject
         {
             Debug.LogFormat("Instantiating::{0}", target.name);

@@ -46,6 +46,10 @@ namespace HyperCasual.PsdkSupport
             {
                 return HCPlayerPrefs.GetBool("DebugHideAds", false);
             }
+            set
+            {
+                HCPlayerPrefs.SetBool("DebugHideAds", value);
+            }
         }
 
         public enum InterstitialShowState
@@ -450,14 +454,15 @@ namespace HyperCasual.PsdkSupport
         public NetworkCheck networkCheck;
         
         /// <summary>
-        /// Returns false until the PSDK is ready and true after that; it does not use eventName or
-        /// eventData.
+        /// Drops the event and returns false until the PSDK is ready; after that it hands the event
+        /// to the SDK and returns true.
         /// </summary>
         public static bool LogEvent(string eventName, Dictionary<string, object> eventData)
         {
             if (!IsPsdkReady)
                 return false;
 
+            Psdk.PublishingSdk.LogEvent(eventName, eventData);
             return true;
         }
 

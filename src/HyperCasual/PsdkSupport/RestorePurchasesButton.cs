@@ -1,10 +1,12 @@
 /*
  * Keeps a purchase-restore button tied to restore results from PSDKWrapper. It subscribes to
  * NotifyOnBillingPurchaseRestored in Awake and unsubscribes in OnDestroy, so the static event
- * holds no destroyed object. Each time it is enabled it deactivates its own GameObject and reads
- * whether "noads" is purchased. Each restore result repeats that read.
+ * holds no destroyed object. Each time it is enabled it reads whether "noads" is purchased and
+ * hides its own GameObject when it is. Each restore result repeats that read. A click asks for a
+ * restore.
  */
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace HyperCasual.PsdkSupport
 {
@@ -12,13 +14,13 @@ namespace HyperCasual.PsdkSupport
     {
         private void OnEnable()
         {
-            TogglePurchaseButton(false);
             CheckRemoveAds();
         }
 
         private void Awake()
         {
             PSDKWrapper.NotifyOnBillingPurchaseRestored += PsdkWrapperOnNotifyOnBillingPurchaseRestored;
+            GetComponent<Button>().onClick.AddListener(RestorePurchases);
         }
 
         private void OnDestroy()
@@ -29,6 +31,7 @@ namespace HyperCasual.PsdkSupport
         private void CheckRemoveAds()
         {
             bool isPremium = PSDKWrapper.Instance.IsPurchased("noads");
+            TogglePurchaseButton(!isPremium);
         }
 
         private void TogglePurchaseButton(bool val)

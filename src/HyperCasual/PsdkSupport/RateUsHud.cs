@@ -1,0 +1,33 @@
+using CoinRush.Components;
+using CoinRush.Logging;
+using UnityEngine;
+
+namespace HyperCasual.PsdkSupport
+{
+    /// <summary>
+    /// The game's rate-us popup, pushed by LevelInterfaceManager.HandleRateUs. Back closes it,
+    /// reports it with FromLocation and the choice, and hands on to RunManager.HandleRateUsClosed.
+    /// FromLocation is set by whoever opens it from elsewhere (RateUsService: "settingsMenu") and
+    /// goes back to the default after each report.
+    /// </summary>
+    public class RateUsHud : MonoBehaviour
+    {
+        public const string DefaultLocation = "levelCompleted";
+
+        public static string FromLocation = DefaultLocation;
+
+        public void BakcButtonClicked()
+        {
+            Close("back");
+        }
+
+        private void Close(string result)
+        {
+            Debug.LogFormat("RateUsHud::Closed::{0}::{1}", FromLocation, result);
+            LevelInterfaceManager.Instance.PopScreen();
+            SendDeltaEvent.PopupClosed(FromLocation, result);
+            FromLocation = DefaultLocation;
+            RunManager.Instance.HandleRateUsClosed();
+        }
+    }
+}

@@ -1,0 +1,82 @@
+// Stand-in for the publishing SDK's services that come with its ready call: remote (persistent)
+// configuration and native campaigns, both answered from the SDK_CONFIG_FILE JSON (default
+// ./sdk-config.json, read at each request):
+// {"configurations": {"<test key>": {...}}, "nativeCampaigns": {"<location>": {"id": "...",
+// "video": "<path, relative to the file's folder>"}}}. The stand-in has no social sign-in.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using UnityEngine;
+
+namespace Psdk
+{
+    public class RemoteConfigService
+    {
+        public void Request(string key, Action<Dictionary<string, object>> onData, Action<string> onError)
+        {
+            var config = SdkConfigFile.Read("configurations", key);
+            Debug.Log($"Psdk configuration: {key} " + (config == null ? "not found" : "answered"));
+            if (config == null) onError($"no configuration for {key}");
+            else onData(config);
+        }
+    }
+
+    public class NativeCampaignService
+    {
+        public class Campaign
+        {
+            public string Id;
+            public string VideoPath;
+        }
+
+        public bool Register(string location)
+        {
+            Debug.Log($"Psdk native campaign: video player registered for {location}");
+            return true;
+        }
+
+        public Campaign Show(string location)
+        {
+            var entry = SdkConfigFile.Read("nativeCampaigns", location);
+            if (entry == null)
+            {
+                Debug.Log($"Psdk native campaign: nothing to show at {location}");
+                return null;
+            }
+            var campaign = new Campaign { Id = (string)entry["id"], VideoPath = Path.Combine(SdkConfigFile.Folder, (string)entry["video"]) };
+            Debug.Log($"Psdk native campaign: showing {campaign.Id} at {location} (video {campaign.VideoPath})");
+            return campaign;
+        }
+    }
+
+    public class SocialService
+    {
+    }
+
+    static class SdkConfigFile
+    {
+        static string FilePath => Environment.GetEnvironmentVariable("SDK_CONFIG_FILE") is { Length: > 0 } p ? p : "sdk-config.json";
+        public static string Folder => Path.GetDirectoryName(Path.GetFullPath(FilePath));
+
+        public static Dictionary<string, object> Read(string section, string key)
+        {
+            if (!File.Exists(FilePath)) return null;
+            using var doc = JsonDocument.Parse(File.ReadAllText(FilePath));
+            return doc.RootElement.TryGetProperty(section, out var entries) && entries.ValueKind == JsonValueKind.Object
+                && entries.TryGetProperty(key, out var value) ? ToObject(value) as Dictionary<string, object> : null;
+        }
+
+        static object ToObject(JsonElement e) => e.ValueKind switch
+        {
+            JsonValueKind.Object => e.EnumerateObject().ToDictionary(p => p.Name, p => ToObject(p.Value)),
+            JsonValueKind.Array => e.EnumerateArray().Select(ToObject).ToList(),
+            JsonValueKind.String => e.GetString(),
+            JsonValueKind.Number => e.TryGetInt64(out var l) ? l : e.GetDouble(),
+            JsonValueKind.True => true,
+            JsonValueKind.False => false,
+            _ => null
+        };
+    }
+}

@@ -1,0 +1,219 @@
+// Stand-in for the engine's 3D physics scene: moves rigidbodies on the fixed step (gravity, drag,
+// constraints), holds bodies up on / out of non-trigger boxes, sends trigger and collision
+// messages when boxes start/keep/stop overlapping, and answers Raycast against collider boxes.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Physics
+    {
+        public const int IgnoreRaycastLayer = 4;
+        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+        const float Touch = 0.01f;
+        static readonly Vector3 defaultGravity = new Vector3(0, -9.81f, 0);
+        public static Vector3 gravity { get; set; } = defaultGravity;
+
+        static readonly List<Collider> colliders = new List<Collider>();
+        static readonly List<Rigidbody> bodies = new List<Rigidbody>();
+        static readonly List<Collider> live = new List<Collider>(), withBody = new List<Collider>();
+        static Dictionary<(Collider, Collider), bool> contacts = new Dictionary<(Collider, Collider), bool>();
+        internal static long structure;
+
+        internal static void Register(Component c)
+        {
+            if (c is Collider col) colliders.Add(col);
+            else if (c is Rigidbody rb) { bodies.Add(rb); structure++; }
+        }
+
+        internal static void Reset()
+        {
+            colliders.Clear(); bodies.Clear(); live.Clear(); withBody.Clear(); contacts.Clear();
+            gravity = defaultGravity;
+        }
+
+        static bool Live(Component c) => !c.destroyed && c.go.activeInHierarchy;
+        static bool Live(Collider c) => !c.destroyed && c.enabled && c.go.activeInHierarchy;
+
+        public static void Simulate(float step)
+        {
+            colliders.RemoveAll(c => c.destroyed);
+            bodies.RemoveAll(b => b.destroyed);
+            live.Clear(); withBody.Clear();
+            foreach (var c in colliders)
+                if (Live(c))
+                {
+                    live.Add(c);
+                    if ((c.stepBody = c.Body()) is not null) withBody.Add(c);
+                }
+            var movers = new List<(Collider c, float bottom)>();
+            foreach (var c in withBody)
+            {
+                var rb = c.stepBody;
+                if (c.isTrigger || rb.isKinematic) continue;
+                c.UpdateBox();
+                movers.Add((c, c.min.y));
+            }
+            foreach (var rb in bodies.ToArray()) if (Live(rb)) Move(rb, step);
+            foreach (var c in live) c.UpdateBox();
+            foreach (var (c, bottom) in movers) if (!c.destroyed) Resolve(c, bottom);
+            Track();
+        }
+
+        static void Move(Rigidbody rb, float dt)
+        {
+            var t = rb.transform;
+            if (rb.pendingPosition.HasValue) { t.position = rb.pendingPosition.Value; rb.pendingPosition = null; }
+            if (rb.isKinematic) { rb.pendingDv = Vector3.zero; return; }
+            var v = rb.velocity + rb.pendingDv;
+            rb.pendingDv = Vector3.zero;
+            if (rb.useGravity) v += gravity * dt;
+            v *= 1f / (1f + rb.drag * dt);
+            var k = rb.constraints;
+            if ((k & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
+            if ((k & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
+            if ((k & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
+            rb.velocity = v;
+            t.position += v * dt;
+
+            var w = rb.angularVelocity * (1f / (1f + rb.angularDrag * dt));
+            if ((k & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0;
+            if ((k & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0;
+            if ((k & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0;
+            if (w.magnitude > rb.maxAngularVelocity) w = w.normalized * rb.maxAngularVelocity;
+            rb.angularVelocity = w;
+            if ((k & RigidbodyConstraints.FreezeRotation) == 0 && w.sqrMagnitude > 0)
+                t.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * t.rotation;
+        }
+
+        // Pushes a moving body's box out of every non-trigger box of other objects it overlaps.
+        static void Resolve(Collider c, float startBottom)
+        {
+            var rb = c.stepBody;
+            if (!Live(rb)) return;
+            foreach (var o in live)
+            {
+                if (ReferenceEquals(o, c) || o.isTrigger || ReferenceEquals(o.stepBody, rb)) continue;
+                float ox = Math.Min(c.max.x, o.max.x) - Math.Max(c.min.x, o.min.x);
+                if (ox <= 0) continue;
+                float oy = Math.Min(c.max.y, o.max.y) - Math.Max(c.min.y, o.min.y);
+                if (oy <= 0) continue;
+                float oz = Math.Min(c.max.z, o.max.z) - Math.Max(c.min.z, o.min.z);
+                if (oz <= 0) continue;
+                var v = rb.velocity; var shift = Vector3.zero;
+                if (startBottom >= o.max.y - Touch)
+                {
+                    shift.y = o.max.y - c.min.y;
+                    if (v.y < 0) v.y = 0;
+                }
+                else if (ox <= oz)
+                {
+                    float dir = c.min.x + c.max.x < o.min.x + o.max.x ? -1 : 1;
+                    shift.x = dir * ox;
+                    if (v.x * dir < 0) v.x = 0;
+                }
+                else
+                {
+                    float dir = c.min.z + c.max.z < o.min.z + o.max.z ? -1 : 1;
+                    shift.z = dir * oz;
+                    if (v.z * dir < 0) v.z = 0;
+                }
+                rb.transform.position += shift;
+                rb.velocity = v;
+                foreach (var m in withBody) if (ReferenceEquals(m.stepBody, rb)) m.UpdateBox();
+            }
+        }
+
+        static bool Overlap(Collider a, Collider b) =>
+            a.min.x <= b.max.x + Touch && b.min.x <= a.max.x + Touch &&
+            a.min.y <= b.max.y + Touch && b.min.y <= a.max.y + Touch &&
+            a.min.z <= b.max.z + Touch && b.min.z <= a.max.z + Touch;
+
+        static void Track()
+        {
+            var now = new Dictionary<(Collider, Collider), bool>();
+            for (int i = 0; i < withBody.Count; i++)
+            {
+                var a = withBody[i]; var ra = a.stepBody;
+                foreach (var b in live)
+                {
+                    var rb = b.stepBody;
+                    if (ReferenceEquals(ra, rb) || rb is not null && withBody.IndexOf(b) < i || !Overlap(a, b)) continue;
+                    bool trigger = a.isTrigger || b.isTrigger;
+                    if (!trigger && ra.isKinematic && (rb is null || rb.isKinematic)) continue;
+                    now[a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a)] = trigger;
+                }
+            }
+            var old = contacts;
+            contacts = now;
+            foreach (var p in now)
+                Notify(p.Key.Item1, p.Key.Item2, p.Value, old.ContainsKey(p.Key) ? (p.Value ? "OnTriggerStay" : "OnCollisionStay") : (p.Value ? "OnTriggerEnter" : "OnCollisionEnter"));
+            foreach (var p in old)
+                if (!now.ContainsKey(p.Key)) Notify(p.Key.Item1, p.Key.Item2, p.Value, p.Value ? "OnTriggerExit" : "OnCollisionExit");
+        }
+
+        static void Notify(Collider a, Collider b, bool trigger, string message)
+        {
+            Rigidbody ra = a.Body(), rb = b.Body();
+            Send(a, ra, trigger ? b : (object)Describe(b, rb, ra), message);
+            Send(b, rb, trigger ? a : (object)Describe(a, ra, rb), message);
+        }
+
+        static Collision Describe(Collider other, Rigidbody otherBody, Rigidbody self) => new Collision
+        {
+            collider = other, rigidbody = otherBody,
+            relativeVelocity = (self != null ? self.velocity : Vector3.zero) - (otherBody != null ? otherBody.velocity : Vector3.zero),
+        };
+
+        static void Send(Collider c, Rigidbody body, object arg, string message)
+        {
+            if (!c.destroyed) SendTo(c.go, arg, message);
+            if (body != null && body.go != c.go) SendTo(body.go, arg, message);
+        }
+
+        static void SendTo(GameObject g, object arg, string message)
+        {
+            if (g.destroyed || !g.activeInHierarchy) return;
+            foreach (var comp in g.components.ToArray())
+                if (comp is MonoBehaviour && !comp.destroyed) Messages.Send(comp, message, arg);
+        }
+
+        // ---- queries ----
+        public static bool Raycast(Ray ray) => Raycast(ray, out _, float.PositiveInfinity);
+        public static bool Raycast(Ray ray, float maxDistance, int layerMask = DefaultRaycastLayers) => Raycast(ray, out _, maxDistance, layerMask);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask = DefaultRaycastLayers)
+        {
+            hitInfo = default;
+            bool any = false;
+            foreach (var c in colliders)
+            {
+                if (!Live(c) || (layerMask & (1 << c.go.layer)) == 0) continue;
+                if (RaycastOne(c, ray, maxDistance, out var h) && (!any || h.distance < hitInfo.distance)) { hitInfo = h; any = true; }
+            }
+            return any;
+        }
+        public static bool Raycast(Vector3 origin, Vector3 direction) => Raycast(new Ray(origin, direction));
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask = DefaultRaycastLayers) => Raycast(new Ray(origin, direction), maxDistance, layerMask);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) => Raycast(new Ray(origin, direction), out hitInfo);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask = DefaultRaycastLayers) =>
+            Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
+
+        static bool RaycastOne(Collider c, Ray ray, float maxDistance, out RaycastHit hit)
+        {
+            hit = default;
+            var b = c.bounds;
+            if (b.Contains(ray.origin) || !b.IntersectRay(ray, out float d) || d > maxDistance) return false;
+            var p = ray.GetPoint(d);
+            var n = Vector3.zero; float best = float.MaxValue;
+            for (int i = 0; i < 3; i++)
+            {
+                float lo = Math.Abs(p[i] - b.min[i]), hi = Math.Abs(p[i] - b.max[i]);
+                if (lo < best) { best = lo; n = Vector3.zero; n[i] = -1; }
+                if (hi < best) { best = hi; n = Vector3.zero; n[i] = 1; }
+            }
+            hit = new RaycastHit { point = p, normal = n, distance = d, collider = c };
+            return true;
+        }
+    }
+}

@@ -1,0 +1,25 @@
+// Stand-in for the engine's Renderer and MeshRenderer: enabled and the material slot. Reading
+// `material` gives the renderer its own copy of a shared material the first time, as the engine does.
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        Material _material;
+        public bool enabled { get; set; } = true;
+
+        public Material sharedMaterial { get => _material; set => _material = value; }
+
+        public Material material
+        {
+            get
+            {
+                if (_material != null && _material.owner != this)
+                    _material = new Material(_material) { name = _material.name + " (Instance)", owner = this };
+                return _material;
+            }
+            set => _material = value;
+        }
+    }
+
+    public class MeshRenderer : Renderer { }
+}
