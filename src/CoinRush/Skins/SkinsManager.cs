@@ -46,6 +46,7 @@ namespace CoinRush.Skins
                     cards.Add(card);
                 }
 
+                cards[i].name = skinsData.skins[i].id;
                 cards[i].SetData(skinsData.skins[i]);
                 cards[i].SetSpinningCoin(spinningCoin, selectedCoinText, spinningCoinSecondFace);
                 if (skinsData.skins[i] == current)

@@ -99,12 +99,14 @@ namespace UnityEngine
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
         public Component[] GetComponents(Type type) => components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
 
-        IEnumerable<GameObject> Subtree(bool includeInactive)
+        // The object itself is always searched, as the engine documents; its children only
+        // while active in the hierarchy, unless includeInactive.
+        IEnumerable<GameObject> Subtree(bool includeInactive, bool self = true)
         {
-            if (!includeInactive && !activeInHierarchy) yield break;
+            if (!self && !includeInactive && !activeInHierarchy) yield break;
             yield return this;
             foreach (var child in tr.children.ToArray())
-                foreach (var g in child.go.Subtree(includeInactive)) yield return g;
+                foreach (var g in child.go.Subtree(includeInactive, false)) yield return g;
         }
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive)
