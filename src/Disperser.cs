@@ -5,6 +5,7 @@
  * at once and empties ThingList. Overlap is decided by Thing.IsThingInBounds with ThingBoundSize.
  */
 using System.Collections.Generic;
+using HyperCasual.Core.Data;
 using UnityEngine;
 
 public class Disperser : MonoBehaviour {
@@ -50,16 +51,16 @@ public class Disperser : MonoBehaviour {
             Vector3 randMod = Vector3.one + Utils.RandomModVector(RandomSizer);
             float X = 0;
             // Each axis keeps the thing inside Bounds. For example, with a Bounds scale of 10, a
-            // thing scale of 2 and a factor of 1, FloatRange is given -4 to 4. If the scaled thing
+            // thing scale of 2 and a factor of 1, Interval is given -4 to 4. If the scaled thing
             // is at least as large as Bounds, that axis stays at 0.
             if (Bounds.localScale.x > (newThing.Bounds.localScale.x * randMod.x))
-                X = new FloatRange(((-Bounds.localScale.x * 0.5f) + (newThing.Bounds.localScale.x * 0.5f * randMod.x)), ((Bounds.localScale.x * 0.5f) - (newThing.Bounds.localScale.x * 0.5f * randMod.x))).Random;
+                X = new Interval(((-Bounds.localScale.x * 0.5f) + (newThing.Bounds.localScale.x * 0.5f * randMod.x)), ((Bounds.localScale.x * 0.5f) - (newThing.Bounds.localScale.x * 0.5f * randMod.x))).GetRandom();
             float Y = 0;
             if (Bounds.localScale.y > (newThing.Bounds.localScale.y * randMod.y))
-                Y = new FloatRange(((-Bounds.localScale.y * 0.5f) + (newThing.Bounds.localScale.y * 0.5f * randMod.y)), ((Bounds.localScale.y * 0.5f) - (newThing.Bounds.localScale.y * 0.5f * randMod.y))).Random;
+                Y = new Interval(((-Bounds.localScale.y * 0.5f) + (newThing.Bounds.localScale.y * 0.5f * randMod.y)), ((Bounds.localScale.y * 0.5f) - (newThing.Bounds.localScale.y * 0.5f * randMod.y))).GetRandom();
             float Z = 0;
             if (Bounds.localScale.z > (newThing.Bounds.localScale.z * randMod.z))
-                Z = new FloatRange(((-Bounds.localScale.z * 0.5f) + (newThing.Bounds.localScale.z * 0.5f * randMod.z)), ((Bounds.localScale.z * 0.5f) - (newThing.Bounds.localScale.z * 0.5f * randMod.z))).Random;
+                Z = new Interval(((-Bounds.localScale.z * 0.5f) + (newThing.Bounds.localScale.z * 0.5f * randMod.z)), ((Bounds.localScale.z * 0.5f) - (newThing.Bounds.localScale.z * 0.5f * randMod.z))).GetRandom();
             // The offset is added to this object's position, so the box is centred here and not on
             // Bounds' own position.
             Vector3 randPos = transform.position + new Vector3(X,Y,Z);

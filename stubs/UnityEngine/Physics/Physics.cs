@@ -105,6 +105,14 @@ namespace UnityEngine
                 {
                     shift.y = o.max.y - c.min.y;
                     if (v.y < 0) v.y = 0;
+                    // Resting on a box, a spinning body rolls along it without slipping.
+                    var w = rb.angularVelocity;
+                    if (w.sqrMagnitude > 0 && (rb.constraints & RigidbodyConstraints.FreezeRotation) == 0)
+                    {
+                        var roll = Vector3.Cross(w, new Vector3(0, (c.max.y - c.min.y) / 2, 0));
+                        v.x = roll.x;
+                        v.z = roll.z;
+                    }
                 }
                 else if (ox <= oz)
                 {
