@@ -31,6 +31,11 @@ static class Program
             {
                 Console.WriteLine("> " + e.Message);
             }
+            catch (Exception e)
+            {
+                // As the engine's event system does: a fault in a click handler is logged.
+                Debug.LogException(e);
+            }
         }
         Engine.Quit();
     }

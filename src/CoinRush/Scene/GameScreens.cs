@@ -179,11 +179,11 @@ namespace CoinRush.Scene
             Button(menu, "CameraToggle").gameObject.AddComponent<CameraToggle>();
             var view = Button(menu, "DebugViewToggle");
             var viewToggle = view.gameObject.AddComponent<ToggleDebugView>();
-            viewToggle.SenderText = view.GetComponentInChildren<Text>();
+            viewToggle.SenderText = view.GetComponentInChildren<Text>(true);
             view.onClick.AddListener(viewToggle.PerformToggle);
             var fade = Button(menu, "FadeToggle");
             var fadeToggle = fade.gameObject.AddComponent<FadeDebugToggle>();
-            fadeToggle.SenderText = fade.GetComponentInChildren<Text>();
+            fadeToggle.SenderText = fade.GetComponentInChildren<Text>(true);
             fadeToggle.ToggleText = fadeText;
             fade.onClick.AddListener(fadeToggle.PerformFadeToggle);
             var ads = Button(menu, "AdsToggle");
