@@ -163,10 +163,11 @@ namespace CoinRush.Scene
             display.FPSDisplay = Label(debug.DebugView, "LevelFPS");
             debug.DebugView.AddComponent<FPSCounter>().Display = Label(debug.DebugView, "FPS");
             Label(debug.DebugView, "Framerate").gameObject.AddComponent<FramerateDisplay>();
-            var fadeText = Label(debug.DebugView, "FadeText", "Fade");
 
             debug.DebugMenu = Prefab("DebugMenu");
             var menu = debug.DebugMenu;
+            // In the menu with its toggle, so the copy's toggle shows and hides the copy's text.
+            var fadeText = Label(menu, "FadeText", "Fade");
             var level = Child("LevelSelection", menu).AddComponent<DebugLevelSelection>();
             level.LevelInput = Child("LevelInput", level.gameObject).AddComponent<InputField>();
             level.CurrentLevelDisplay = Label(level.gameObject, "CurrentLevel");
