@@ -41,7 +41,7 @@ public abstract class GameFixture : IDisposable
     protected void Sdk(string group, bool campaign = false)
     {
         if (campaign) File.WriteAllText(Path.Combine(Dir, "ad.mp4"), "");
-        File.WriteAllText(Path.Combine(Dir, "sdk.json"), "{\"configurations\": {" + (group == null ? "" :
+        File.WriteAllText(Path.Combine(Dir, "sdk.json"), "{\"products\": {\"noads\": {\"price\": \"$1.99\"}}, \"configurations\": {" + (group == null ? "" :
             "\"Update2_LevelFunnelOptimization\": {\"parameters\": {\"gldVersion\": \"" + group + "\"}}") +
             "}, \"nativeCampaigns\": {" + (campaign ? "\"homeScreen\": {\"id\": \"ad1\", \"video\": \"ad.mp4\"}" : "") + "}}");
     }

@@ -71,6 +71,7 @@ public class SdkTests : IDisposable
     [Fact]
     public void BillingAnswersUnpaid()
     {
+        File.WriteAllText(Environment.GetEnvironmentVariable("SDK_CONFIG_FILE"), "{\"products\": {\"noads\": {\"price\": \"$1.99\"}}}");
         var wrapper = StartWrapper();
         var noAds = new GameObject("NoAds");
         noAds.SetActive(false); // Awake once its fields are set

@@ -2,7 +2,7 @@
 // analytics, remote configuration, native campaign): it starts and reports ready a frame later,
 // then loads every ad location it was given; a shown location is closed (and loaded again) a frame
 // later; banners, rate-us, privacy and analytics calls are logged; billing is ready and answers
-// unpaid. Remote configurations and native campaigns come from the SDK_CONFIG_FILE JSON
+// unpaid. Prices, remote configurations and native campaigns come from the SDK_CONFIG_FILE JSON
 // (SdkConfigFile). A hidden GameObject runs the frame-later steps; after the engine's reset the
 // next Start begins afresh.
 using System;
@@ -103,7 +103,9 @@ namespace Psdk
         public static void HideBanner() => Debug.Log("Psdk ads: banner hidden");
 
         public static bool IsPurchased(string productId) => false;
-        public static string GetPrice(string productId) => "$1.99";
+        // The store's price for a product, as SDK_CONFIG_FILE lists it; empty for an unknown one.
+        public static string GetPrice(string productId) =>
+            SdkConfigFile.Read("products", productId)?.GetValueOrDefault("price") as string ?? string.Empty;
 
         public static void Purchase(string productId)
         {
