@@ -56,6 +56,7 @@ public class SkinsTests
         var faceRenderer = Child<MeshRenderer>(coin, "Face");
         face = faceRenderer.gameObject;
         coin.AddComponent<CoinFace>().ChangeTarget = faceRenderer;
+        c.SetNewModelAndMaterial(); // as RunManager.LoadPlayer does at game start
 
         var ui = new GameObject("UI").AddComponent<LevelInterfaceManager>();
         ui.activeScreens = new List<GameObject>();

@@ -1,6 +1,6 @@
 /*
- * Holds the skins data for the scene through a static instance, and puts the current skin on the
- * coin at start, so a saved choice shows from launch.
+ * Holds the skins data for the scene through a static instance; the coin takes the current skin
+ * from it (RunManager.LoadPlayer at game start, SkinsManager on a selection).
  */
 using UnityEngine;
 
@@ -15,11 +15,6 @@ namespace CoinRush.Skins
         void Awake()
         {
             instance = this;
-        }
-
-        void Start()
-        {
-            Coin.Instance.SetNewModelAndMaterial();
         }
     }
 }
