@@ -31,11 +31,6 @@ static class Program
             {
                 Console.WriteLine("> " + e.Message);
             }
-            catch (Exception e)
-            {
-                // As the engine's event system does: a fault in a click handler is logged.
-                Debug.LogException(e);
-            }
         }
         Engine.Quit();
     }
@@ -60,6 +55,7 @@ static class Program
                 break;
             case "pause": Engine.ApplicationPause(argument == "on"); break;
             case "click": Click(argument); break;
+            case "type": Type(argument); break;
             case "look": Console.WriteLine("> " + Look()); return;
             default: throw new FormatException("unknown command: " + command);
         }
@@ -74,7 +70,25 @@ static class Program
         var screens = LevelInterfaceManager.Instance.activeScreens;
         var button = buttons.OrderByDescending(b => screens.FindLastIndex(s => s != null && Under(b.transform, s.transform)))
             .FirstOrDefault() ?? throw new InvalidOperationException("no active button named " + name);
-        button.OnPointerClick(new PointerEventData(null));
+        try
+        {
+            button.OnPointerClick(new PointerEventData(null));
+        }
+        catch (Exception e)
+        {
+            // As the engine's event system does: a fault in a click handler is logged.
+            Debug.LogException(e);
+        }
+    }
+
+    // `type NAME TEXT`: the InputField on the active object named NAME gets TEXT.
+    static void Type(string argument)
+    {
+        var words = argument.Split(' ', 2);
+        var field = UnityEngine.Object.FindObjectsOfType<InputField>()
+            .FirstOrDefault(f => f.name == words[0] && f.gameObject.activeInHierarchy)
+            ?? throw new InvalidOperationException("no active input field named " + words[0]);
+        field.text = words.Length > 1 ? words[1] : "";
     }
 
     static bool Under(Transform child, Transform parent)

@@ -32,7 +32,7 @@ public class GameCodeTests
         var gm = new GameObject("GM");
         gm.AddComponent<GM>();
         gm.AddComponent<Joystick>();
-        var player = new GameObject("Player").transform;
+        var player = coinObject.transform;
         var track = new GameObject("Track").AddComponent<SegmentHolder>();
         var prefab = Piece();
         track.StartSegment = prefab;
@@ -65,10 +65,11 @@ public class GameCodeTests
         Engine.Run(0.1f);
         Assert.Same(first, pieces[2].gameObject);
 
+        // The next game puts the coin back at its start, with a full window ahead of it.
         coin.alive = false;
-        player.position = Vector3.zero;
         states.StartGame();
         Assert.True(coin.alive);
+        Assert.Equal(gm.GetComponent<GM>().CoinStartPos, player.position);
         Assert.Equal(new[] { 0f, 10f, 20f }, pieces.ConvertAll(s => s.transform.position.z));
     }
 

@@ -119,6 +119,7 @@ public class GameTests : GameFixture
         Touch(540);
         Touch(510);
         Assert.True(WaitFor(() => !Coin.alive, 4));
+        var hit = Coin.transform.position;
         Engine.Frame();
         Assert.True(Has("AudioSource AdditionalSfx: play HitObstacle"));
         Assert.True(CameraController.Instance.noise.m_AmplitudeGain > 0);
@@ -130,6 +131,11 @@ public class GameTests : GameFixture
         Assert.Contains("\"segmentName\":\"Blocks\",\"lastSegmentName\":\"StartSegment\",\"segmentNumber\":2,\"obstacleName\":\"Block\"", Line("missionFailed"));
         Assert.True(WaitFor(() => Ui.LevelReviveHud.activeSelf, 3));
         Assert.Same(Ui.LevelReviveHud, Top);
+        // Knocked toward the block's centre (x -2), the coin stops against the face it hit.
+        Assert.InRange(Coin.transform.position.x - hit.x, 0.5f, 1.5f);
+        Assert.Equal(hit.z, Coin.transform.position.z, 1);
+        Assert.Equal(1, Count("missionFailed"));
+        Assert.False(Has("missionCompleted"));
     }
 
     [Fact]
@@ -168,6 +174,11 @@ public class GameTests : GameFixture
         Wait(0.3f);
         Assert.True(Coin.alive);
         Assert.Contains("\"missionID\":\"1\",\"missionName\":\"1\",\"missionStartedType\":\"retry\"", Line("missionStarted"));
+        Touch(540);
+        Touch(510);
+        Assert.True(WaitFor(() => !Coin.alive, 4));
+        Wait(2);
+        Assert.Equal(2, Count("+coin fail segment: 2"));
     }
 
     [Fact]
@@ -254,7 +265,7 @@ public class GameTests : GameFixture
     [Fact]
     public void J12_BackKey_QuitScreen_ClosesIt_PausesAndResumes_RetriesAfterAFail()
     {
-        Start(Plain, Plain, Plain, Plain);
+        Start(Blocks);
         Back();
         Assert.Same(Ui.QuitHud, Top);
         Back();
@@ -267,9 +278,14 @@ public class GameTests : GameFixture
         Assert.Same(Ui.LevelHud, Top);
         Assert.Equal(1, Time.timeScale);
         Touch(540);
-        Touch(390);
-        Assert.True(WaitFor(() => Ui.LevelFailedMenu.activeSelf, 5));
+        Touch(510);
+        Assert.True(WaitFor(() => Ui.LevelReviveHud.activeSelf, 5));
         Release();
+        // One press, one step: the revive screen gives way to the failed menu, the next retries.
+        Back();
+        Wait(0.5f);
+        Assert.Same(Ui.LevelFailedMenu, Top);
+        Assert.False(Ui.LevelReviveHud.activeSelf || Ui.StartRunMenu.activeSelf);
         Back();
         Assert.True(WaitFor(() => Ui.StartRunMenu.activeSelf, 1));
         Assert.Equal(RunStartType.Retry, Run.StartType);
@@ -330,14 +346,6 @@ public class GameTests : GameFixture
     public void J15_RateUs_ShownByRunManager_BackClosesAndReportsIt_SettingsAsksOnlineOnly()
     {
         Start(Plain, Plain);
-        Tap();
-        Run.ShowRateUs(true);
-        Assert.Same(Ui.RateUsHud, Top);
-        Back();
-        Assert.False(Ui.RateUsHud.activeSelf);
-        Assert.Same(Ui.LevelHud, Top);
-        Assert.Contains("\"popUpLocation\":\"levelCompleted\",\"popupResult\":\"back\",\"popUpName\":\"rateUs\"", Line("Psdk analytics: popUp"));
-        Start();
         Click("Settings");
         System.Environment.SetEnvironmentVariable("NETWORK_REACHABILITY", "NotReachable");
         Click("Rate");
@@ -345,6 +353,14 @@ public class GameTests : GameFixture
         System.Environment.SetEnvironmentVariable("NETWORK_REACHABILITY", null);
         Click("Rate");
         Assert.True(Has("Psdk: rate-us requested (large satisfaction point: False)"));
+        Click("Close");
+        Tap();
+        Run.ShowRateUs(true);
+        Assert.Same(Ui.RateUsHud, Top);
+        Back();
+        Assert.False(Ui.RateUsHud.activeSelf);
+        Assert.Same(Ui.LevelHud, Top);
+        Assert.Contains("\"popUpLocation\":\"levelCompleted\",\"popupResult\":\"back\",\"popUpName\":\"rateUs\"", Line("Psdk analytics: popUp"));
     }
 
     [Fact]
@@ -469,7 +485,7 @@ public class GameTests : GameFixture
     [Fact]
     public void J22_DebugMenu_EveryControl()
     {
-        Start(Plain);
+        Start();
         var debug = Run.GetComponent<LevelDebugManager>();
         Assert.True(debug.DebugMenu.activeSelf && debug.DebugView.activeSelf);
         Assert.StartsWith("60fps", debug.DebugView.GetComponent<FPSCounter>().Display.text);
@@ -481,6 +497,8 @@ public class GameTests : GameFixture
         Assert.Equal(2, PlayerPrefs.GetInt("current_level"));
         Assert.Equal(2, Run.GetComponent<LevelFunnelManager>().CurrentLevel);
         Assert.Equal("Current Level: 3", level.CurrentLevelDisplay.text);
+        // Level 3 is funnel B's second generator: four segments, then the end.
+        Assert.Equal(5, Layout.LayoutTemplate.Count);
 
         Click("Night");
         Assert.Equal("Night", ColorSchemeSelection.Scheme.name);
@@ -490,10 +508,10 @@ public class GameTests : GameFixture
         Assert.Equal(Layout.ColorScheme.BackgroundColor, UnityEngine.Camera.main.backgroundColor);
 
         Click("Blocks");
-        Assert.Equal(new[] { 0, 1 }, Layout.TestIndexes);
-        Assert.Equal("Blocks [1]", Find("Blocks").GetComponentInChildren<Text>().text);
+        Assert.Equal(new[] { 1 }, Layout.TestIndexes);
+        Assert.Equal("Blocks [0]", Find("Blocks").GetComponentInChildren<Text>().text);
         Click("CreateLayout");
-        Assert.Equal(new[] { "Plain", "Blocks", "End" }, Layout.LayoutTemplate.Select(s => s.name));
+        Assert.Equal(new[] { "Blocks", "End" }, Layout.LayoutTemplate.Select(s => s.name));
 
         Click("CameraToggle");
         Assert.Equal(1, PlayerPrefs.GetInt("level_camera"));
@@ -570,11 +588,29 @@ public class GameTests : GameFixture
 
         Assert.True(WaitFor(() => Coin.currentAccelerator != null, 3));
         Wait(0.1f);
-        Assert.Equal(16, Coin.Body.velocity.z, 1);
+        var z = Coin.transform.position.z;
+        Wait(0.1f);
+        Assert.Equal(1.6f, Coin.transform.position.z - z, 2);
         Assert.True(WaitFor(() => Has("AudioSource AdditionalSfx: play Land"), 3));
         Assert.True(Has("AudioSource AdditionalSfx: play Jump"));
         Assert.Equal(-0.5f, Coin.transform.position.y, 1);
         Assert.True(Coin.alive);
+
+        // Steered into the pursuing leader, the coin dies there and stops against it: the run
+        // fails and never completes.
+        Start(EnemyCoins);
+        Tap();
+        Wait(1.2f);
+        Touch(540);
+        Touch(570);
+        Assert.True(WaitFor(() => !Coin.alive, 3));
+        var hit = Coin.transform.position;
+        Assert.True(WaitFor(() => Ui.LevelReviveHud.activeSelf, 5));
+        Wait(3);
+        Assert.InRange(Vector3.Distance(hit, Coin.transform.position), 0, 2);
+        Assert.Contains("\"obstacleName\":\"EnemyLeader\"", Line("missionFailed"));
+        Assert.Equal(1, Count("missionFailed"));
+        Assert.False(Has("missionCompleted"));
     }
 
     [Fact]
@@ -636,6 +672,9 @@ public class GameTests : GameFixture
     {
         Start(Plain, Blocks);
         Tap();
+        var slider = Ui.LevelHud.GetComponent<LevelProgressDisplay>().Slider;
+        WaitFor(() => Has("Coin::Entering Segment::Blocks"));
+        var entered = slider.value;
         WaitFor(() => Coin.transform.position.z > 31);
         Touch(540);
         Touch(690);
@@ -652,6 +691,9 @@ public class GameTests : GameFixture
         Tap();
         Assert.True(WaitFor(() => Has("Coin::Entering Segment::Revive"), 1));
         Assert.Contains("\"missionStartedType\":\"revive\"", Line("missionStarted"));
+        // Past the revive segment the bar stands where it stood when Blocks was first entered.
+        Assert.True(WaitFor(() => Count("Coin::Entering Segment::Blocks") == 2, 4));
+        Assert.Equal(entered, slider.value, 2);
     }
 
     [Fact]

@@ -58,7 +58,7 @@ namespace CoinRush
             // report the contact, HitObstacle runs twice.
             if (arg1.CompareTag("Player") && arg2.gameObject.CompareTag("Enemy"))
             {
-                Coin.Instance.HitObstacle(arg1.gameObject);
+                Coin.Instance.HitObstacle(arg2.gameObject);
                 Logging.SendDeltaEvent.LogObstacleInfo(arg2.gameObject.name);
             }
 

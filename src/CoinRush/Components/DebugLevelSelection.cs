@@ -46,9 +46,10 @@ namespace CoinRush.Components
             GamePrefs.SetCurrentLevel(input - 1);
             this.RefreshText();
 
-            // The funnel's current level is updated too, so the refresh that follows uses the new
-            // level without a restart.
+            // The funnel's current level and its generator are updated too, so the refresh that
+            // follows builds the new level's layout without a restart.
             RunManager.Instance.GetComponent<LevelFunnelManager>().LevelList.CurrentLevel = input - 1;
+            RunManager.Instance.GetComponent<LevelFunnelManager>().InitializeForRun();
             DebugLevelRefresh.Perform();
         }
 

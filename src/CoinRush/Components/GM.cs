@@ -1,7 +1,7 @@
 /*
  * Keeps a static reference to the most recently awakened instance and ties the game loop together.
- * On Start it connects the joystick, and on each game reset it resets and reactivates the coin and
- * resets the segments. CoinFell ends the game through GameStateManager.
+ * On Start it connects the joystick, and on each game reset it resets the coin, puts it back at
+ * CoinStartPos and reactivates it, and resets the segments. CoinFell ends the game through GameStateManager.
  */
 using UnityEngine;
 
@@ -30,6 +30,7 @@ namespace CoinRush.Components
         void GameStateManager_ResetEvent()
         {
             Coin.Instance.Reset();
+            Coin.Instance.ResetTransform(CoinStartPos);
             Coin.Instance.Activate();
 
             SegmentHolder.Inst.Reset();

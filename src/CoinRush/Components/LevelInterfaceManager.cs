@@ -531,6 +531,7 @@ namespace CoinRush.Components
             if (LevelReviveHud.activeSelf)
             {
                 LevelReviveHud.GetComponent<ReviveScreen>().BackClicked();
+                return;
             }
 
             // 레벨 끝나고 보상 받은 후 버튼이 화면에서 사라질 때

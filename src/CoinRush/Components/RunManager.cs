@@ -183,6 +183,7 @@ namespace CoinRush.Components {
             Debug.LogFormat("RunManager::Retrying Last Run");
             ConsecutiveRuns = 0;
             StartType = RunStartType.Retry;
+            this.GetComponent<LevelLayoutManager>().SetCurrentSegmentIndex(0);
             StartCoroutine(InitializeRun());
         }
 

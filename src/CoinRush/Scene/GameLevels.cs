@@ -70,7 +70,7 @@ namespace CoinRush.Scene
             handle.enabled = false;
             levels.Common.StartNewRun.AddComponent<LevelNewStartSegment>().HandleAnimator = handle;
             levels.Common.StartContinueRun = Track("Segment", 10, -3);
-            levels.Common.Revive = Track("Revive", 10, -3);
+            levels.Common.Revive = Track("Revive", 20, -3);
             levels.Common.End = End();
 
             var day = Scheme("Day", new Color(0.5f, 0.8f, 1), Color.white);

@@ -179,8 +179,13 @@ namespace HyperCasual.PsdkSupport
             PublishingSdk.RestorePurchases(userRequested);
         }
 
+        /// <summary>
+        /// The SDK shows its own dialog, not the game's popup: a location set for it (settings) ends
+        /// with it, so the popup reports its own.
+        /// </summary>
         public bool RequestRateUs(bool largeSatisfactionPoint)
         {
+            RateUsHud.FromLocation = RateUsHud.DefaultLocation;
             return PublishingSdk.RequestRateUs(largeSatisfactionPoint);
         }
 

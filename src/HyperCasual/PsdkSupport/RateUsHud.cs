@@ -7,8 +7,8 @@ namespace HyperCasual.PsdkSupport
     /// <summary>
     /// The game's rate-us popup, pushed by LevelInterfaceManager.HandleRateUs. Back closes it,
     /// reports it with FromLocation and the choice, and hands on to RunManager.HandleRateUsClosed.
-    /// FromLocation is set by whoever opens it from elsewhere (RateUsService: "settingsMenu") and
-    /// goes back to the default after each report.
+    /// FromLocation goes back to the default after each report, and after each SDK rate-us request
+    /// (RateUsService sets "settingsMenu" for the SDK's own dialog, which is not this popup).
     /// </summary>
     public class RateUsHud : MonoBehaviour
     {

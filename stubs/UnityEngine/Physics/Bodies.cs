@@ -56,7 +56,7 @@ namespace UnityEngine
         // (until a transform on its parent chain or the box itself changes).
         [NonSerialized] Rigidbody body;
         [NonSerialized] long bodyAt = -1, boxAt = -1;
-        [NonSerialized] internal Vector3 min, max;
+        [NonSerialized] internal Vector3 min, max, startMin, startMax;
         [NonSerialized] internal Rigidbody stepBody;
         internal Rigidbody Body()
         {

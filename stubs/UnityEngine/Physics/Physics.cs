@@ -1,6 +1,6 @@
 // Stand-in for the engine's 3D physics scene: moves rigidbodies on the fixed step (gravity, drag,
-// constraints), holds bodies up on / out of non-trigger boxes, sends trigger and collision
-// messages when boxes start/keep/stop overlapping, and answers Raycast against collider boxes.
+// constraints), holds bodies up on / out of non-trigger boxes with friction, sends trigger and
+// collision messages when boxes start/keep/stop overlapping, and answers Raycast against boxes.
 using System;
 using System.Collections.Generic;
 
@@ -11,6 +11,9 @@ namespace UnityEngine
         public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
         const float Touch = 0.01f;
+        // The engine's default friction: sliding along a face loses at most this share of the
+        // velocity that the face took away.
+        const float Friction = 0.6f;
         static readonly Vector3 defaultGravity = new Vector3(0, -9.81f, 0);
         public static Vector3 gravity { get; set; } = defaultGravity;
 
@@ -44,19 +47,14 @@ namespace UnityEngine
                 if (Live(c))
                 {
                     live.Add(c);
+                    c.UpdateBox();
+                    c.startMin = c.min; c.startMax = c.max;
                     if ((c.stepBody = c.Body()) is not null) withBody.Add(c);
                 }
-            var movers = new List<(Collider c, float bottom)>();
-            foreach (var c in withBody)
-            {
-                var rb = c.stepBody;
-                if (c.isTrigger || rb.isKinematic) continue;
-                c.UpdateBox();
-                movers.Add((c, c.min.y));
-            }
             foreach (var rb in bodies.ToArray()) if (Live(rb)) Move(rb, step);
             foreach (var c in live) c.UpdateBox();
-            foreach (var (c, bottom) in movers) if (!c.destroyed) Resolve(c, bottom);
+            foreach (var c in withBody)
+                if (!c.isTrigger && !c.stepBody.isKinematic && !c.destroyed) Resolve(c);
             Track();
         }
 
@@ -86,8 +84,10 @@ namespace UnityEngine
                 t.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * t.rotation;
         }
 
-        // Pushes a moving body's box out of every non-trigger box of other objects it overlaps.
-        static void Resolve(Collider c, float startBottom)
+        // Pushes a moving body's box out of every non-trigger box of other objects it overlaps:
+        // onto the top of a box it was above, else back out through the side face it came in by,
+        // taking away its velocity into that face (what slides on along it loses to friction).
+        static void Resolve(Collider c)
         {
             var rb = c.stepBody;
             if (!Live(rb)) return;
@@ -101,10 +101,10 @@ namespace UnityEngine
                 float oz = Math.Min(c.max.z, o.max.z) - Math.Max(c.min.z, o.min.z);
                 if (oz <= 0) continue;
                 var v = rb.velocity; var shift = Vector3.zero;
-                if (startBottom >= o.max.y - Touch)
+                if (c.startMin.y >= o.startMax.y - Touch)
                 {
                     shift.y = o.max.y - c.min.y;
-                    if (v.y < 0) v.y = 0;
+                    if (v.y < 0) v = Rub(v, 1);
                     // Resting on a box, a spinning body rolls along it without slipping.
                     var w = rb.angularVelocity;
                     if (w.sqrMagnitude > 0 && (rb.constraints & RigidbodyConstraints.FreezeRotation) == 0)
@@ -114,22 +114,36 @@ namespace UnityEngine
                         v.z = roll.z;
                     }
                 }
-                else if (ox <= oz)
-                {
-                    float dir = c.min.x + c.max.x < o.min.x + o.max.x ? -1 : 1;
-                    shift.x = dir * ox;
-                    if (v.x * dir < 0) v.x = 0;
-                }
                 else
                 {
-                    float dir = c.min.z + c.max.z < o.min.z + o.max.z ? -1 : 1;
-                    shift.z = dir * oz;
-                    if (v.z * dir < 0) v.z = 0;
+                    // The side face that the two boxes' moves crossed last is the one the body came in
+                    // by; faces touching at the start count as crossed first, the one driven into
+                    // harder ahead; where it already overlapped on both sides, the shallower one.
+                    int axis = 0; bool fromMinSide = false; float latest = float.NegativeInfinity, most = 0;
+                    for (int i = 0; i < 3; i += 2)
+                    {
+                        float low = o.startMin[i] - c.startMax[i], high = c.startMin[i] - o.startMax[i], gap = Math.Max(low, high);
+                        float moved = Math.Abs(c.min[i] - c.startMin[i] - (o.min[i] - o.startMin[i]));
+                        float when = gap < -Touch ? gap - 1e6f : gap <= Touch ? 0 : moved > 1e-6f ? gap / moved : float.MaxValue;
+                        if (when > latest || when == latest && moved > most) { latest = when; most = moved; axis = i; fromMinSide = low >= high; }
+                    }
+                    shift[axis] = fromMinSide ? o.min[axis] - c.max[axis] : o.max[axis] - c.min[axis];
+                    if (v[axis] * shift[axis] < 0) v = Rub(v, axis);
                 }
                 rb.transform.position += shift;
                 rb.velocity = v;
                 foreach (var m in withBody) if (ReferenceEquals(m.stepBody, rb)) m.UpdateBox();
             }
+        }
+
+        // Takes away the velocity along the axis into a face; what slides along the face loses to
+        // friction.
+        static Vector3 Rub(Vector3 v, int axis)
+        {
+            float taken = Math.Abs(v[axis]);
+            v[axis] = 0;
+            float speed = v.magnitude;
+            return speed > 0 ? v * (Math.Max(0, speed - Friction * taken) / speed) : v;
         }
 
         static bool Overlap(Collider a, Collider b) =>
