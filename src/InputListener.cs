@@ -21,9 +21,4 @@ public class InputListener : MonoBehaviour
             TouchScreen(touchPosition);
         }
     }
-
-    void OnDisable()
-    {
-        mouseDown = false;
-    }
 }

@@ -1,8 +1,7 @@
 /*
  * Reuses spawned copies of prefabs. Despawn deactivates a copy and keeps it for its prefab; Spawn
  * reactivates a kept copy (so its OnEnable resets it) before it instantiates a new one. Kept
- * copies destroyed meanwhile (with their parent, say) are skipped. An object the pool did not
- * spawn is destroyed on Despawn.
+ * copies destroyed meanwhile (with their parent, say) are skipped.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -40,13 +39,7 @@ public static class SimplePool
 
     public static void Despawn(GameObject copy)
     {
-        GameObject prefab;
-        if (!prefabOfCopy.TryGetValue(copy, out prefab))
-        {
-            Object.Destroy(copy);
-            return;
-        }
-
+        var prefab = prefabOfCopy[copy];
         copy.SetActive(false);
         Stack<GameObject> free;
         if (!freeCopies.TryGetValue(prefab, out free))

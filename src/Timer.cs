@@ -25,7 +25,7 @@ public class Timer : MonoBehaviour
 
     public float Ratio()
     {
-        return duration > 0 ? Mathf.Clamp01(elapsed / duration) : 1;
+        return Mathf.Clamp01(elapsed / duration);
     }
 
     void FixedUpdate()
@@ -35,7 +35,7 @@ public class Timer : MonoBehaviour
         elapsed += Time.fixedDeltaTime;
         if (elapsed < duration) return;
 
-        if (repeat && duration > 0)
+        if (repeat)
         {
             elapsed %= duration;
         }

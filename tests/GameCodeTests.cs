@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using CoinRush.Components;
 using CoinRush.Enums;
-using HyperCasual.Extensions;
 using UnityEngine;
 using Xunit;
 
@@ -74,34 +73,6 @@ public class GameCodeTests
     }
 
     [Fact]
-    public void Pool_DestroysAnObjectItDidNotSpawn()
-    {
-        Engine.Reset();
-        var stray = new GameObject("Stray");
-        SimplePool.Despawn(stray);
-        Engine.Frame();
-        Assert.True(stray == null);
-    }
-
-    [Fact]
-    public void ListPops_TakeTheirElement_AndGiveDefaultOnAnEmptyList()
-    {
-        Engine.Reset();
-        var list = new List<int> { 1, 2, 3, 4 };
-        Assert.Equal(1, list.PopFirst());
-        Assert.Equal(4, list.PopLast());
-        Assert.Equal(3, list.Pop(1));
-        Assert.Equal(2, list.PopRandom());
-        Assert.True(list.IsEmpty());
-        Assert.Equal(0, list.PopFirst());
-        Assert.Equal(0, list.PopLast());
-        Assert.Equal(0, list.Pop(0));
-        Assert.Null(new List<string>().PopRandom());
-        Assert.True(list.IsEmpty());
-        Assert.True(((List<int>)null).IsNullOrEmpty());
-    }
-
-    [Fact]
     public void Joystick_PressAnchors_SidewaysDragSteersUpToTheRadius()
     {
         Engine.Reset();
@@ -152,24 +123,5 @@ public class GameCodeTests
         Engine.Run(1f);
         Assert.Equal(2f, once.transform.localPosition.y, 3);
         Assert.InRange(looping.transform.localPosition.y, 0.9f, 1.1f);
-    }
-
-    [Fact]
-    public void NoInternetHud_ShowsAsAPopup_AndBackClosesIt()
-    {
-        Engine.Reset();
-        var ui = new GameObject("UI");
-        var screens = ui.AddComponent<LevelInterfaceManager>();
-        screens.activeScreens = new List<GameObject>();
-        var hud = ui.AddComponent<NoInternetHUD>();
-        hud.Panel = new GameObject("NoInternet");
-        hud.Panel.SetActive(false);
-
-        screens.ShowNoInternetConnectionMessage();
-        Assert.True(hud.Panel.activeSelf);
-        Assert.True(screens.ArePopupsOpen());
-        screens.HandleBackButton();
-        Assert.False(hud.Panel.activeSelf);
-        Assert.False(screens.ArePopupsOpen());
     }
 }

@@ -32,19 +32,23 @@ public abstract class GameFixture : IDisposable
     {
         Engine.Reset();
         Console.SetOut(console);
-        foreach (var name in new[] { "PLAYERPREFS_FILE", "SDK_CONFIG_FILE", "NETWORK_REACHABILITY" })
+        foreach (var name in new[] { "PLAYERPREFS_FILE", "SDK_CONFIG_FILE", "NETWORK_REACHABILITY", "DEBUG_BUILD" })
             Environment.SetEnvironmentVariable(name, null);
         Directory.Delete(Dir, true);
     }
 
-    // The SDK stand-in's file: the A/B answer (null: none) and, when named, a campaign video.
-    protected void Sdk(string group, bool campaign = false)
+    // The SDK stand-in's file: the A/B answer (null: none), when named a campaign video, and
+    // whether the SDK has privacy settings.
+    protected void Sdk(string group, bool campaign = false, bool privacySettings = true)
     {
         if (campaign) File.WriteAllText(Path.Combine(Dir, "ad.mp4"), "");
-        File.WriteAllText(Path.Combine(Dir, "sdk.json"), "{\"products\": {\"noads\": {\"price\": \"$1.99\"}}, \"configurations\": {" + (group == null ? "" :
+        File.WriteAllText(Path.Combine(Dir, "sdk.json"), "{\"privacySettings\": " + (privacySettings ? "true" : "false") + ", \"products\": {\"noads\": {\"price\": \"$1.99\"}}, \"configurations\": {" + (group == null ? "" :
             "\"Update2_LevelFunnelOptimization\": {\"parameters\": {\"gldVersion\": \"" + group + "\"}}") +
             "}, \"nativeCampaigns\": {" + (campaign ? "\"homeScreen\": {\"id\": \"ad1\", \"video\": \"ad.mp4\"}" : "") + "}}");
     }
+
+    // The next start is a development build: the debug menu and view are there.
+    protected static void DevelopmentBuild() => Environment.SetEnvironmentVariable("DEBUG_BUILD", "1");
 
     // Saved levels (0-based) for the next start.
     protected static void Saved(int level, int highest = 0)

@@ -4,6 +4,7 @@ using CoinRush.Components;
 using CoinRush.Components.ABTest;
 using CoinRush.Components.UIComponents.DebugUI;
 using CoinRush.Enums;
+using CoinRush.Skins;
 using CoinRush.UIComponents;
 using HyperCasual.PsdkSupport;
 using HyperCasualCore.Components.DebugComponents;
@@ -94,6 +95,7 @@ public class GameTests : GameFixture
     [Fact]
     public void J04_SegmentEntries_AreCounted_ProgressRises_DebugViewShowsThem()
     {
+        DevelopmentBuild();
         Start(Plain, Blocks);
         Tap();
         var slider = Ui.LevelHud.GetComponent<LevelProgressDisplay>().Slider;
@@ -327,9 +329,11 @@ public class GameTests : GameFixture
         Assert.True(cards[2].lockImage.gameObject.activeSelf);
         Assert.Equal("Complete level 5", cards[2].lockText.text);
         Assert.Equal("TAP TO PLAY", cards[0].lockText.text);
+        Assert.False(Coin.GetComponent<CoinFace>().ChangeTarget.gameObject.activeSelf);
         Click("Ruby");
         Assert.Same(Ui.SkinConditionScreen, Top);
         Assert.Equal("Complete level 5", Tmp(Ui.SkinConditionScreen, "Message"));
+        Assert.False(PlayerPrefs.HasKey("selected_screen"));
         Click("Close");
         Assert.Same(Ui.SkinsScreen, Top);
         Click("Silver");
@@ -339,6 +343,7 @@ public class GameTests : GameFixture
         var model = Coin.MaterialAndMeshHolder;
         Assert.Equal("Silver", model.GetComponent<MeshFilter>().mesh.name);
         Assert.Equal("Silver", model.GetComponent<MeshRenderer>().sharedMaterial.name);
+        Assert.Equal("Silver", Ui.SkinsScreen.GetComponent<SkinsManager>().spinningCoin.GetComponent<MeshFilter>().mesh.name);
         Assert.True(Coin.GetComponent<CoinFace>().ChangeTarget.gameObject.activeSelf);
     }
 
@@ -388,6 +393,23 @@ public class GameTests : GameFixture
     [Fact]
     public void J17_Purchases_PriceShown_BuyingAnswersUnpaid_RestoreReportsBack()
     {
+        // A button that wakes before billing is ready waits disabled; billing's ready call
+        // enables it with the price.
+        Engine.Reset();
+        new GameObject("PSDKWrapper").AddComponent<PSDKWrapper>();
+        var early = new GameObject("NoAds");
+        early.SetActive(false);
+        early.AddComponent<Button>();
+        var waiting = early.AddComponent<NoAdsButton>();
+        waiting.noAdsId = "noads";
+        waiting.uiText = new GameObject("Price").AddComponent<Text>();
+        waiting.cg = early.AddComponent<CanvasGroup>();
+        early.SetActive(true);
+        Assert.False(waiting.cg.interactable);
+        Engine.Frame();
+        Assert.True(waiting.cg.interactable);
+        Assert.Equal("$1.99", waiting.uiText.text);
+
         Start();
         Click("Settings");
         var noAds = Ui.SettingsMenu.GetComponentInChildren<NoAdsButton>();
@@ -430,8 +452,12 @@ public class GameTests : GameFixture
         Assert.False(privacy.privacyPolicyHolder.activeSelf);
         Click("PrivacySettingsButton");
         Assert.True(Has("Psdk: privacy settings shown"));
-        privacy.btnPrivacyPolicy.onClick.Invoke();
-        privacy.btnTermsOfUse.onClick.Invoke();
+        // Without the SDK's privacy settings, the panel shows the policy and terms links.
+        Sdk(FunnelB, privacySettings: false);
+        Start();
+        Click("Settings");
+        Click("PolicyLink");
+        Click("TermsLink");
         Assert.True(Has("Application.OpenURL: https://example.com/privacy"));
         Assert.True(Has("Application.OpenURL: https://example.com/terms"));
     }
@@ -458,6 +484,7 @@ public class GameTests : GameFixture
         Sdk(FunnelA);
         Start();
         Assert.Equal(1, Count("Psdk configuration: Update2_LevelFunnelOptimization answered"));
+        Assert.Equal(1, Count("Psdk analytics: needGLD"));
         Assert.Equal(FunnelA, PlayerPrefs.GetString("Update2_LevelFunnelOptimization_group"));
         Assert.Equal("LevelListA", Run.GetComponent<LevelFunnelManager>().LevelList.name);
         Sdk(FunnelB);
@@ -485,6 +512,9 @@ public class GameTests : GameFixture
     [Fact]
     public void J22_DebugMenu_EveryControl()
     {
+        Start();
+        Assert.Null(Find("AdsToggle"));
+        DevelopmentBuild();
         Start();
         var debug = Run.GetComponent<LevelDebugManager>();
         Assert.True(debug.DebugMenu.activeSelf && debug.DebugView.activeSelf);
@@ -538,6 +568,7 @@ public class GameTests : GameFixture
 
         Click("SkinsToggle");
         Assert.Equal(1, PlayerPrefs.GetInt("unlockedAllSkins"));
+        Assert.Equal(3, Ui.SkinsScreen.GetComponent<SkinsManager>().GetNumberOfUnlockedSkins());
         Click("SkinsToggle");
         Assert.Equal(0, PlayerPrefs.GetInt("unlockedAllSkins"));
         Click("SkinUnlockToggle");
@@ -637,6 +668,7 @@ public class GameTests : GameFixture
     [Fact]
     public void J25_Cameras_FollowOnRunStart_AndTheChoiceSurvivesARestart()
     {
+        DevelopmentBuild();
         Start(Plain);
         Assert.Null(Camera(0).Follow);
         Click("CameraToggle");

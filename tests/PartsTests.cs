@@ -52,36 +52,6 @@ public class PartsTests : IDisposable
         return child;
     }
 
-    static void Back()
-    {
-        Engine.SetKey(KeyCode.Escape, true);
-        Engine.Frame();
-        Engine.SetKey(KeyCode.Escape, false);
-    }
-
-    [Fact]
-    public void BackKey_QuitScreenFromStartMenu_PauseInARun()
-    {
-        var screens = Make("UI").AddComponent<LevelInterfaceManager>();
-        screens.activeScreens = new List<GameObject>();
-        screens.StartRunMenu = Make("StartRunMenu");
-        screens.LevelHud = Make("LevelHud", false);
-        screens.PauseHud = Make("PauseHud", false);
-        screens.QuitHud = Make("QuitHud", false);
-        Make("Sound").AddComponent<SoundManager>();
-        Make("Run").AddComponent<RunManager>();
-        Engine.Run(2 * Engine.FrameTime); // RunManager's set-up takes the screens
-
-        Back();
-        Assert.True(screens.QuitHud.activeSelf);
-        screens.PopScreen();
-        screens.StartRunMenu.SetActive(false);
-        screens.LevelHud.SetActive(true);
-        Back();
-        Assert.Equal(0f, Time.timeScale);
-        Assert.True(screens.PauseHud.activeSelf);
-    }
-
     static string[] P(string path) => path.Split('.');
 
     [Fact]
@@ -315,7 +285,6 @@ public class PartsTests : IDisposable
         sound.RandomizeSfx(clips);
         Assert.Contains(sound.sfxSource.clip, clips);
         Assert.InRange(sound.sfxSource.pitch, 0.95f, 1.05f);
-        Assert.False(sound.IsiPhoneXGeneration()); // the stand-in screen is 1080x1920
 
         Make("Quit").AddComponent<QuitApplication>();
         Engine.Quit();

@@ -1,6 +1,5 @@
 /*
- * Emptiness checks and removing reads for List<T>. Each Pop removes the element it returns; a pop
- * on an empty list (or at an index outside it) returns default(T) and leaves the list as it was.
+ * Emptiness checks and removing reads for List<T>. Each Pop removes the element it returns.
  */
 using System.Collections.Generic;
 
@@ -20,9 +19,6 @@ namespace HyperCasual.Extensions
 
         public static T Pop<T>(this List<T> list, int index)
         {
-            if (index < 0 || index >= list.Count)
-                return default(T);
-
             var item = list[index];
             list.RemoveAt(index);
             return item;

@@ -2,8 +2,8 @@
 // analytics, remote configuration, native campaign): it starts and reports ready a frame later,
 // then loads every ad location it was given; a shown location is closed (and loaded again) a frame
 // later; banners, rate-us, privacy and analytics calls are logged; billing is ready and answers
-// unpaid. Prices, remote configurations and native campaigns come from the SDK_CONFIG_FILE JSON
-// (SdkConfigFile). A hidden GameObject runs the frame-later steps; after the engine's reset the
+// unpaid. Prices, remote configurations, native campaigns and whether there are privacy settings
+// come from the SDK_CONFIG_FILE JSON (SdkConfigFile). A hidden GameObject runs the frame-later steps; after the engine's reset the
 // next Start begins afresh.
 using System;
 using System.Collections.Generic;
@@ -33,11 +33,12 @@ namespace Psdk
         public static event Action<string> PurchaseFailed = delegate { };
         public static event Action<bool> PurchasesRestored = delegate { };
 
-        public static bool IsReady { get; private set; }
         public static RemoteConfigService RemoteConfig { get; private set; }
         public static NativeCampaignService NativeCampaign { get; private set; }
         public static SocialService Social => null;
-        public static bool HasPrivacySettings => true;
+        // SDK_CONFIG_FILE's top-level "privacySettings" (true when absent): whether the SDK has a
+        // privacy settings screen of its own.
+        public static bool HasPrivacySettings => SdkConfigFile.Root()?.GetValueOrDefault("privacySettings") as bool? ?? true;
 
         static Runner runner;
         static readonly HashSet<string> loaded = new HashSet<string>();
@@ -46,7 +47,6 @@ namespace Psdk
         {
             if (runner != null) return;
             var names = locations.ToList();
-            IsReady = false;
             loaded.Clear();
             var go = new GameObject("PublishingSdk");
             UnityEngine.Object.DontDestroyOnLoad(go);
@@ -54,7 +54,6 @@ namespace Psdk
             Debug.Log("Psdk: starting");
             runner.Later(() =>
             {
-                IsReady = true;
                 RemoteConfig = new RemoteConfigService();
                 NativeCampaign = new NativeCampaignService();
                 Debug.Log("Psdk: ready");

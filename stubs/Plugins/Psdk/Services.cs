@@ -1,13 +1,11 @@
 // Stand-in for the publishing SDK's services that come with its ready call: remote (persistent)
 // configuration and native campaigns, both answered from the SDK_CONFIG_FILE JSON (default
-// ./sdk-config.json, read at each request):
+// ./sdk-config.json, read at each request through JsonOrg):
 // {"configurations": {"<test key>": {...}}, "nativeCampaigns": {"<location>": {"id": "...",
 // "video": "<path, relative to the file's folder>"}}}. The stand-in has no social sign-in.
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using System.Text.Json;
 using UnityEngine;
 
 namespace Psdk
@@ -60,23 +58,11 @@ namespace Psdk
         static string FilePath => Environment.GetEnvironmentVariable("SDK_CONFIG_FILE") is { Length: > 0 } p ? p : "sdk-config.json";
         public static string Folder => Path.GetDirectoryName(Path.GetFullPath(FilePath));
 
-        public static Dictionary<string, object> Read(string section, string key)
-        {
-            if (!File.Exists(FilePath)) return null;
-            using var doc = JsonDocument.Parse(File.ReadAllText(FilePath));
-            return doc.RootElement.TryGetProperty(section, out var entries) && entries.ValueKind == JsonValueKind.Object
-                && entries.TryGetProperty(key, out var value) ? ToObject(value) as Dictionary<string, object> : null;
-        }
+        // The file's top-level object; null when there is no file.
+        public static Dictionary<string, object> Root() =>
+            File.Exists(FilePath) ? JsonOrg.Json.Deserialize(File.ReadAllText(FilePath)) as Dictionary<string, object> : null;
 
-        static object ToObject(JsonElement e) => e.ValueKind switch
-        {
-            JsonValueKind.Object => e.EnumerateObject().ToDictionary(p => p.Name, p => ToObject(p.Value)),
-            JsonValueKind.Array => e.EnumerateArray().Select(ToObject).ToList(),
-            JsonValueKind.String => e.GetString(),
-            JsonValueKind.Number => e.TryGetInt64(out var l) ? l : e.GetDouble(),
-            JsonValueKind.True => true,
-            JsonValueKind.False => false,
-            _ => null
-        };
+        public static Dictionary<string, object> Read(string section, string key) =>
+            (Root()?.GetValueOrDefault(section) as Dictionary<string, object>)?.GetValueOrDefault(key) as Dictionary<string, object>;
     }
 }

@@ -1,11 +1,13 @@
 // Stand-in for the engine's Debug log: one line per message on standard output (Console.Out).
+// isDebugBuild is the setting DEBUG_BUILD: "1" is a development build, anything else (or unset) a
+// build that players get.
 using System;
 
 namespace UnityEngine
 {
     public static class Debug
     {
-        public static bool isDebugBuild => true;
+        public static bool isDebugBuild => Environment.GetEnvironmentVariable("DEBUG_BUILD") == "1";
         static void Write(string prefix, object message) => Console.Out.WriteLine(prefix + (message == null ? "Null" : message.ToString()));
         public static void Log(object message) => Write("", message);
         public static void Log(object message, Object context) => Write("", message);
