@@ -1,7 +1,8 @@
 /*
  * Keeps a static reference to the most recently awakened instance and ties the game loop together.
  * On Start it connects the joystick, and on each game reset it resets the coin, puts it back at
- * CoinStartPos and reactivates it, and resets the segments. CoinFell ends the game through GameStateManager.
+ * CoinStartPos and reactivates it, and resets the segments. CoinFell ends the game through
+ * GameStateManager.
  */
 using UnityEngine;
 
