@@ -16,10 +16,6 @@ namespace RSG
 
     public interface IPromiseTimer
     {
-        IPromise WaitFor(float seconds);
-        IPromise WaitWhile(Func<TimeData, bool> predicate);
-        IPromise WaitUntil(Func<TimeData, bool> predicate);
-        void Update(float deltaTime);
     }
 
     public interface IPendingPromise
@@ -30,32 +26,19 @@ namespace RSG
 
     public interface IPendingPromise<PromisedT>
     {
-        void Resolve(PromisedT value);
-        void Reject(Exception ex);
     }
 
     public interface IPromise
     {
-        PromiseState CurState { get; }
         IPromise Then(Action onResolved);
-        IPromise Then(Func<IPromise> onResolved);
-        IPromise<ConvertedT> Then<ConvertedT>(Func<IPromise<ConvertedT>> onResolved);
-        IPromise<ConvertedT> Then<ConvertedT>(Func<ConvertedT> onResolved);
         IPromise Catch(Action<Exception> onRejected);
-        void Done(Action onResolved);
         void Done();
     }
 
     public interface IPromise<PromisedT>
     {
-        PromiseState CurState { get; }
-        IPromise Then(Action<PromisedT> onResolved);
-        IPromise Then(Func<PromisedT, IPromise> onResolved);
-        IPromise<ConvertedT> Then<ConvertedT>(Func<PromisedT, IPromise<ConvertedT>> onResolved);
         IPromise<ConvertedT> Then<ConvertedT>(Func<PromisedT, ConvertedT> onResolved);
-        IPromise Catch(Action<Exception> onRejected);
         void Done(Action<PromisedT> onResolved);
-        void Done();
     }
 
     /// <summary>State and callbacks shared by Promise and Promise&lt;T&gt;.</summary>
@@ -105,16 +88,6 @@ namespace RSG
             catch (Exception ex) { next.Reject(ex); }
         }
 
-        protected static void Adopt(IPromise inner, Promise next)
-        {
-            inner.Then(() => next.Resolve()).Catch(next.Reject);
-        }
-
-        protected static void Adopt<ConvertedT>(IPromise<ConvertedT> inner, Promise<ConvertedT> next)
-        {
-            inner.Then(value => next.Resolve(value)).Catch(next.Reject);
-        }
-
         public IPromise Catch(Action<Exception> onRejected)
         {
             var next = new Promise();
@@ -147,18 +120,7 @@ namespace RSG
     {
         public void Resolve() { Settle(PromiseState.Resolved, null); }
 
-        public static IPromise Resolved()
-        {
-            var promise = new Promise();
-            promise.Resolve();
-            return promise;
-        }
-
         public IPromise Then(Action onResolved) { return Next(next => { onResolved(); next.Resolve(); }); }
-        public IPromise Then(Func<IPromise> onResolved) { return Next(next => Adopt(onResolved(), next)); }
-        public IPromise<ConvertedT> Then<ConvertedT>(Func<IPromise<ConvertedT>> onResolved) { return Next<ConvertedT>(next => Adopt(onResolved(), next)); }
-        public IPromise<ConvertedT> Then<ConvertedT>(Func<ConvertedT> onResolved) { return Next<ConvertedT>(next => next.Resolve(onResolved())); }
-        public void Done(Action onResolved) { Then(onResolved).Done(); }
     }
 
     public class Promise<PromisedT> : PromiseBase, IPromise<PromisedT>, IPendingPromise<PromisedT>
@@ -171,16 +133,7 @@ namespace RSG
             Settle(PromiseState.Resolved, null);
         }
 
-        public static IPromise<PromisedT> Resolved(PromisedT value)
-        {
-            var promise = new Promise<PromisedT>();
-            promise.Resolve(value);
-            return promise;
-        }
-
         public IPromise Then(Action<PromisedT> onResolved) { return Next(next => { onResolved(value); next.Resolve(); }); }
-        public IPromise Then(Func<PromisedT, IPromise> onResolved) { return Next(next => Adopt(onResolved(value), next)); }
-        public IPromise<ConvertedT> Then<ConvertedT>(Func<PromisedT, IPromise<ConvertedT>> onResolved) { return Next<ConvertedT>(next => Adopt(onResolved(value), next)); }
         public IPromise<ConvertedT> Then<ConvertedT>(Func<PromisedT, ConvertedT> onResolved) { return Next<ConvertedT>(next => next.Resolve(onResolved(value))); }
         public void Done(Action<PromisedT> onResolved) { Then(onResolved).Done(); }
     }

@@ -10,7 +10,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal double waitUntil;
@@ -70,7 +69,7 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { owner = owner, root = routine };
+            var c = new Coroutine { owner = owner };
             c.stack.Push(routine);
             all.Add(c);
             Step(c);
@@ -133,7 +132,6 @@ namespace UnityEngine
         internal static void Add(MonoBehaviour owner, string name, float delay, float repeat) =>
             all.Add(new Entry { owner = owner, name = name, time = Time.timeD + Math.Max(0f, delay), repeat = repeat });
         internal static void Cancel(MonoBehaviour owner, string name) => all.RemoveAll(e => e.owner == (object)owner && (name == null || e.name == name));
-        internal static bool IsInvoking(MonoBehaviour owner, string name) => all.Exists(e => e.owner == (object)owner && (name == null || e.name == name));
         internal static void Clear() => all.Clear();
 
         internal static void Run()

@@ -14,12 +14,7 @@ namespace UnityEngine
         bool activeSelfField = true;
         string tagField = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, typeof(Transform), true) { if (activeInHierarchy) Lifecycle.Activate(this); }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
         internal GameObject(string name, Type transformType, bool register)
         {
             this.name = name;
@@ -79,7 +74,7 @@ namespace UnityEngine
                 return tr;
             }
             foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                foreach (var t in new[] { rc.m_Type0 })
                     if (t != null && GetComponent(t) == null) AddComponent(t);
             var c = CreateComponent(componentType);
             if (activeInHierarchy) Lifecycle.ActivateComponent(c);
@@ -114,14 +109,8 @@ namespace UnityEngine
             foreach (var g in Subtree(includeInactive)) { var c = g.GetComponent<T>(); if (c != null) return c; }
             return default;
         }
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            foreach (var g in Subtree(includeInactive)) { var c = g.GetComponent(type); if (c != null) return c; }
-            return null;
-        }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Subtree(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Subtree(includeInactive).SelectMany(g => g.GetComponents(type)).ToArray();
 
         IEnumerable<GameObject> Ancestry(bool includeInactive)
         {
@@ -134,12 +123,10 @@ namespace UnityEngine
             foreach (var g in Ancestry(includeInactive)) { var c = g.GetComponent<T>(); if (c != null) return c; }
             return default;
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => Ancestry(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
 
         // ---- messages ----
         public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool found = false;

@@ -14,12 +14,9 @@ namespace UnityEngine
         public static float time => (float)(inFixedStep ? fixedTimeD : timeD);
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float unscaledTime => (float)unscaledTimeD;
         public static float realtimeSinceStartup => (float)unscaledTimeD;
-        public static float fixedTime => (float)fixedTimeD;
         public static float fixedDeltaTime { get => fixedDelta; set => fixedDelta = Math.Max(0.0001f, value); }
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
-        public static float smoothDeltaTime => deltaTime;
         public static int frameCount { get; internal set; }
         internal static void Reset()
         {
@@ -28,7 +25,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
+    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
     public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
     public static class Application
@@ -36,11 +33,8 @@ namespace UnityEngine
         internal static bool quitRequested;
         public static int targetFrameRate { get; set; } = -1;
         public static bool isEditor => false;
-        public static bool isPlaying => true;
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static string version => "1.0";
         public static string streamingAssetsPath => Path.Combine(Directory.GetCurrentDirectory(), "StreamingAssets");
-        public static string persistentDataPath => Path.Combine(Directory.GetCurrentDirectory(), "PersistentData");
         public static NetworkReachability internetReachability =>
             Enum.TryParse(Environment.GetEnvironmentVariable("NETWORK_REACHABILITY"), out NetworkReachability r) && Enum.IsDefined(r)
                 ? r : NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -58,17 +52,16 @@ namespace UnityEngine
     {
         public static int width => 1080;
         public static int height => 1920;
-        public static float dpi => 420f;
     }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32,
-        Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
+        Escape = 27,
+        Mouse0 = 323
     }
     public static class Input
     {
-        internal class KeyState { public bool down; public int downFrame = -1, upFrame = -1; }
+        internal class KeyState { public bool down; public int downFrame = -1; }
         internal static readonly Dictionary<KeyCode, KeyState> keys = new Dictionary<KeyCode, KeyState>();
         internal static Vector3 pointerPosition;
 
@@ -78,18 +71,15 @@ namespace UnityEngine
             var s = State(k);
             if (s.down == down) return;
             s.down = down;
-            if (down) s.downFrame = Time.frameCount; else s.upFrame = Time.frameCount;
+            if (down) s.downFrame = Time.frameCount;
         }
         internal static bool PointerWentDown => State(KeyCode.Mouse0).downFrame == Time.frameCount;
         internal static void Reset() { keys.Clear(); pointerPosition = Vector3.zero; }
 
         public static bool GetKey(KeyCode key) => State(key).down;
         public static bool GetKeyDown(KeyCode key) => State(key).downFrame == Time.frameCount;
-        public static bool GetKeyUp(KeyCode key) => State(key).upFrame == Time.frameCount;
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         public static Vector3 mousePosition => pointerPosition;
-        public static int touchCount => GetMouseButton(0) ? 1 : 0;
     }
 }

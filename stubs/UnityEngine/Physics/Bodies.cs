@@ -4,13 +4,13 @@ using System;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, Impulse = 1, Acceleration = 5 }
     [Flags]
     public enum RigidbodyConstraints
     {
         None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
         FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        FreezeRotation = 112
     }
 
     public class Rigidbody : Component
@@ -25,11 +25,7 @@ namespace UnityEngine
         public float maxAngularVelocity { get; set; } = 7f;
         public RigidbodyConstraints constraints { get; set; }
         [NonSerialized] internal Vector3 pendingDv;
-        [NonSerialized] internal Vector3? pendingPosition;
 
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-        public void MovePosition(Vector3 position) => pendingPosition = position;
         public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
         public void AddForce(Vector3 force, ForceMode mode)
         {
@@ -49,7 +45,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody => Body();
         public Bounds bounds { get { UpdateBox(); return new Bounds((min + max) * 0.5f, max - min); } }
 
         // Cached per collider: the body (until the hierarchy or the bodies change) and the world box
@@ -83,7 +78,6 @@ namespace UnityEngine
     public class BoxCollider : Collider
     {
         Vector3 m_Center, m_Size = Vector3.one;
-        public Vector3 center { get => m_Center; set { m_Center = value; BoxChanged(); } }
         public Vector3 size { get => m_Size; set { m_Size = value; BoxChanged(); } }
         internal override Bounds WorldBounds()
         {
@@ -105,7 +99,6 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody { get; internal set; }
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider?.gameObject;
-        public Transform transform => gameObject?.transform;
         public Vector3 relativeVelocity { get; internal set; }
     }
 
@@ -115,24 +108,13 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; internal set; }
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
-        public Transform transform => collider != null ? (rigidbody != null ? rigidbody.transform : collider.transform) : null;
     }
 
     public class Collider2D : Component
     {
-        public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
-        public Rigidbody2D attachedRigidbody => go?.GetComponentInParent<Rigidbody2D>(true);
     }
-    public class Rigidbody2D : Component { public Vector2 velocity { get; set; } }
     public class Collision2D
     {
         public Collider2D collider { get; set; }
-        public Collider2D otherCollider { get; set; }
-        public Rigidbody2D rigidbody { get; set; }
-        public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider?.gameObject;
-        public Transform transform => gameObject?.transform;
-        public Vector2 relativeVelocity { get; set; }
     }
 }

@@ -61,7 +61,6 @@ namespace UnityEngine
         static void Move(Rigidbody rb, float dt)
         {
             var t = rb.transform;
-            if (rb.pendingPosition.HasValue) { t.position = rb.pendingPosition.Value; rb.pendingPosition = null; }
             if (rb.isKinematic) { rb.pendingDv = Vector3.zero; return; }
             var v = rb.velocity + rb.pendingDv;
             rb.pendingDv = Vector3.zero;
@@ -201,8 +200,6 @@ namespace UnityEngine
         }
 
         // ---- queries ----
-        public static bool Raycast(Ray ray) => Raycast(ray, out _, float.PositiveInfinity);
-        public static bool Raycast(Ray ray, float maxDistance, int layerMask = DefaultRaycastLayers) => Raycast(ray, out _, maxDistance, layerMask);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask = DefaultRaycastLayers)
         {
@@ -215,11 +212,6 @@ namespace UnityEngine
             }
             return any;
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction) => Raycast(new Ray(origin, direction));
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask = DefaultRaycastLayers) => Raycast(new Ray(origin, direction), maxDistance, layerMask);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) => Raycast(new Ray(origin, direction), out hitInfo);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask = DefaultRaycastLayers) =>
-            Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
 
         static bool RaycastOne(Collider c, Ray ray, float maxDistance, out RaycastHit hit)
         {

@@ -1,11 +1,10 @@
-// Stand-in for the engine's Renderer and MeshRenderer: enabled and the material slot. Reading
+// Stand-in for the engine's Renderer and MeshRenderer: the material slot. Reading
 // `material` gives the renderer its own copy of a shared material the first time, as the engine does.
 namespace UnityEngine
 {
     public class Renderer : Component
     {
         Material _material;
-        public bool enabled { get; set; } = true;
 
         public Material sharedMaterial { get => _material; set => _material = value; }
 

@@ -1,9 +1,8 @@
-// Stand-in for the engine's CanvasGroup: alpha and the interaction switches for the UI beneath it.
+// Stand-in for the engine's CanvasGroup: the interaction switches for the UI beneath it.
 namespace UnityEngine
 {
     public class CanvasGroup : Behaviour
     {
-        public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
     }

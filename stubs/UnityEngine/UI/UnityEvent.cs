@@ -7,7 +7,6 @@ using System.Linq;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     public abstract class UnityEventBase : ICloneRemappable
     {
@@ -16,7 +15,6 @@ namespace UnityEngine.Events
         protected void Add(Delegate call) => listeners.Add(call);
         protected void Remove(Delegate call) => listeners.RemoveAll(d => d.Equals(call));
         protected Delegate[] Calls() => listeners.ToArray();
-        public void RemoveAllListeners() => listeners.Clear();
 
         object ICloneRemappable.CloneRemapped(Func<object, object> remap)
         {
@@ -48,12 +46,5 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) => Add(call);
         public void RemoveListener(UnityAction call) => Remove(call);
         public void Invoke() { foreach (UnityAction call in Calls()) call(); }
-    }
-
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in Calls()) call(arg0); }
     }
 }
