@@ -15,8 +15,7 @@ namespace UnityEngine
         public static void LogWarningFormat(string format, params object[] args) => Write("Warning: ", string.Format(format, args));
         public static void LogError(object message) => Write("Error: ", message);
         public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", string.Format(format, args));
-        public static void LogException(Exception exception) => LogException(exception, null);
-        public static void LogException(Exception exception, Object context)
+        public static void LogException(Exception exception)
         {
             var site = exception.TargetSite;
             Write("Error: ", exception.GetType().Name + ": " + exception.Message + (site != null ? " (in " + site.DeclaringType?.Name + "." + site.Name + ")" : ""));
