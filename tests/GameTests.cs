@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Cinemachine;
 using CoinRush.Components;
@@ -681,6 +682,17 @@ public class GameTests : GameFixture
         Start();
         Assert.True(Find("Far Camera") != null && Find("Near Camera") == null);
         Assert.Same(Run.GetComponent<LevelCamaraManager>().Targets[1].GetComponent<CameraController>(), CameraController.Instance);
+    }
+
+    [Fact]
+    public void Rule_AnalyticsEventReachesTheSdkOnlyWhenReady()
+    {
+        new GameObject("PSDKWrapper").AddComponent<PSDKWrapper>();
+        Assert.False(LogDNA.Send("early", new Dictionary<string, object>()));
+        Engine.Frame();
+        Assert.True(LogDNA.Send("late", new Dictionary<string, object> { ["level"] = 3 }));
+        Assert.Equal(0, Count("Psdk analytics: early"));
+        Assert.Equal(1, Count("Psdk analytics: late {\"level\":3}"));
     }
 
     [Fact]
