@@ -120,7 +120,7 @@ public class GameTests : GameFixture
         Start(Blocks);
         Tap();
         Touch(540);
-        Touch(510);
+        Touch(530);
         Assert.True(WaitFor(() => !Coin.alive, 4));
         var hit = Coin.transform.position;
         Engine.Frame();
@@ -134,8 +134,8 @@ public class GameTests : GameFixture
         Assert.Contains("\"segmentName\":\"Blocks\",\"lastSegmentName\":\"StartSegment\",\"segmentNumber\":2,\"obstacleName\":\"Block\"", Line("missionFailed"));
         Assert.True(WaitFor(() => Ui.LevelReviveHud.activeSelf, 3));
         Assert.Same(Ui.LevelReviveHud, Top);
-        // Knocked toward the block's centre (x -2), the coin stops against the face it hit.
-        Assert.InRange(Coin.transform.position.x - hit.x, 0.5f, 1.5f);
+        // Knocked toward the block's centre (x -2), the coin stops against the face it hit, near it.
+        Assert.InRange(hit.x - Coin.transform.position.x, 0.1f, 0.5f);
         Assert.Equal(hit.z, Coin.transform.position.z, 1);
         Assert.Equal(1, Count("missionFailed"));
         Assert.False(Has("missionCompleted"));

@@ -43,7 +43,7 @@ namespace CoinRush.Scene
             var rolling = Track("Rolling", 25);
             var ball = Box(rolling, "RollingShape", "Enemy", new Vector3(1.5f, 0.75f, 20), new Vector3(1.5f, 1.5f, 1.5f));
             ball.transform.rotation = Quaternion.Euler(0, 180, 0);
-            ball.AddComponent<Rigidbody>();
+            ball.AddComponent<Rigidbody>().mass = 10;
             ball.AddComponent<RollingShape>().ActivationDistance = 20;
             var ramp = Ramp();
 
@@ -147,7 +147,10 @@ namespace CoinRush.Scene
         {
             var entity = Box(segment, name, "Enemy", position, new Vector3(0.3f, 1, 1));
             entity.transform.rotation = Quaternion.Euler(0, 180, 0);
-            entity.AddComponent<Rigidbody>().drag = 10;
+            var body = entity.AddComponent<Rigidbody>();
+            body.drag = 10;
+            // As heavy as the player's coin (GameScene.BuildCoin).
+            body.mass = 10;
             var enemy = entity.AddComponent<global::EnemyCoin>();
             enemy.movementType = movement;
             enemy.PushForce = 4;

@@ -168,6 +168,10 @@ namespace CoinRush.Scene
             root.tag = "Player";
             root.transform.position = levels.Common.CoinStartPosition;
             var body = root.AddComponent<Rigidbody>();
+            // HitObstacle's knock-back is DeathVel as a force for one step: at this mass 4 m/s
+            // toward what was hit, so the dead coin stays near it. The enemy coins and the rolling
+            // shape (GameLevels) weigh the same.
+            body.mass = 10;
             root.AddComponent<BoxCollider>().size = new Vector3(0.3f, 1, 1);
             var coin = root.AddComponent<Coin>();
             coin.Body = body;

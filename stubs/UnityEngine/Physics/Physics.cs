@@ -85,7 +85,8 @@ namespace UnityEngine
 
         // Pushes a moving body's box out of every non-trigger box of other objects it overlaps:
         // onto the top of a box it was above, else back out through the side face it came in by,
-        // taking away its velocity into that face (what slides on along it loses to friction).
+        // taking away its velocity into that face (what slides on along it loses to friction); a
+        // moving body on the other side shares the push and the velocity by mass.
         static void Resolve(Collider c)
         {
             var rb = c.stepBody;
@@ -127,22 +128,51 @@ namespace UnityEngine
                         if (when > latest || when == latest && moved > most) { latest = when; most = moved; axis = i; fromMinSide = low >= high; }
                     }
                     shift[axis] = fromMinSide ? o.min[axis] - c.max[axis] : o.max[axis] - c.min[axis];
-                    if (v[axis] * shift[axis] < 0) v = Rub(v, axis);
+                    var ob = o.stepBody;
+                    if (ob is not null && !ob.isKinematic && Live(ob))
+                    {
+                        // Another moving body: the two meet at their common velocity along the axis
+                        // (weighted by mass) and each gives way by the other's share of the mass.
+                        float mc = rb.mass, mo = ob.mass, u = (mc * v[axis] + mo * ob.velocity[axis]) / (mc + mo);
+                        if ((v[axis] - ob.velocity[axis]) * shift[axis] < 0)
+                        {
+                            v = Rub(v, axis, u);
+                            Roll(ob, o, Rub(ob.velocity, axis, u));
+                        }
+                        ob.transform.position -= shift * (mc / (mc + mo));
+                        foreach (var m in withBody) if (ReferenceEquals(m.stepBody, ob)) m.UpdateBox();
+                        shift *= mo / (mc + mo);
+                    }
+                    else if (v[axis] * shift[axis] < 0) v = Rub(v, axis);
                 }
                 rb.transform.position += shift;
-                rb.velocity = v;
+                Roll(rb, c, v);
                 foreach (var m in withBody) if (ReferenceEquals(m.stepBody, rb)) m.UpdateBox();
             }
         }
 
-        // Takes away the velocity along the axis into a face; what slides along the face loses to
-        // friction.
-        static Vector3 Rub(Vector3 v, int axis)
+        // Sets the velocity along the axis into a face to that of the face; what slides along the
+        // face loses to friction.
+        static Vector3 Rub(Vector3 v, int axis, float to = 0)
         {
-            float taken = Math.Abs(v[axis]);
+            float taken = Math.Abs(v[axis] - to);
             v[axis] = 0;
             float speed = v.magnitude;
-            return speed > 0 ? v * (Math.Max(0, speed - Friction * taken) / speed) : v;
+            if (speed > 0) v *= Math.Max(0, speed - Friction * taken) / speed;
+            v[axis] = to;
+            return v;
+        }
+
+        // Gives a body a velocity; a spinning one's spin follows it, as rolling without slipping does.
+        static void Roll(Rigidbody rb, Collider c, Vector3 v)
+        {
+            var w = rb.angularVelocity;
+            if (w.sqrMagnitude > 0 && (rb.constraints & RigidbodyConstraints.FreezeRotation) == 0 && (v - rb.velocity).sqrMagnitude > 0)
+            {
+                float r = (c.max.y - c.min.y) / 2;
+                rb.angularVelocity = new Vector3(v.z / r, w.y, -v.x / r);
+            }
+            rb.velocity = v;
         }
 
         static bool Overlap(Collider a, Collider b) =>
