@@ -139,16 +139,21 @@ namespace UnityEngine
                             v = Rub(v, axis, u);
                             Roll(ob, o, Rub(ob.velocity, axis, u));
                         }
-                        ob.transform.position -= shift * (mc / (mc + mo));
-                        foreach (var m in withBody) if (ReferenceEquals(m.stepBody, ob)) m.UpdateBox();
+                        Shift(ob, -shift * (mc / (mc + mo)));
                         shift *= mo / (mc + mo);
                     }
                     else if (v[axis] * shift[axis] < 0) v = Rub(v, axis);
                 }
-                rb.transform.position += shift;
                 Roll(rb, c, v);
-                foreach (var m in withBody) if (ReferenceEquals(m.stepBody, rb)) m.UpdateBox();
+                Shift(rb, shift);
             }
+        }
+
+        // Moves a body, and the boxes of the colliders it carries with it.
+        static void Shift(Rigidbody rb, Vector3 by)
+        {
+            rb.transform.position += by;
+            foreach (var m in withBody) if (ReferenceEquals(m.stepBody, rb)) m.UpdateBox();
         }
 
         // Sets the velocity along the axis into a face to that of the face; what slides along the
