@@ -178,23 +178,10 @@ namespace CoinRush.Data
 						// sees the same list state as the original pick.
 						ColorSchemeData tempScheme = AdditionalSchemes.Pop(value);
 						AvailableSchemes.Add(tempScheme);
-						RearangeIndexes(value);
 					}
 				}
 			}
 
-		private void RearangeIndexes(int index)
-        {
-			// This shifts all values greater than index, earlier ones included; only later entries
-			// are popped afterwards.
-			for (int i = 0; i < nums.Length; i++)
-			{
-				if (nums[i] > index)
-				{
-					nums[i] = nums[i] - 1;
-				}
-			}
-		}
 		private int[] nums;
 	}
 }
