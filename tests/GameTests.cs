@@ -754,16 +754,24 @@ public class GameTests : GameFixture
     [Fact]
     public void Rule_ColourScheme_ByLevel_AMilestoneAddsOneAndKeepsIt()
     {
-        Saved(9);
         Start(Plain);
-        var scheme = Layout.ColorScheme.name;
-        Assert.Contains(scheme, new[] { "Neon", "Forest" });
-        Assert.Equal(1, PlayerPrefs.GetInt("played_level10"));
-        Assert.Contains(PlayerPrefs.GetString("color_schemes_list"), new[] { "0", "1" });
-        Engine.Quit();
+        var picked = new List<string>();
+        foreach (var milestone in Layout.SchemeMap.schemeChangeLevel.ToList())
+        {
+            Saved(milestone - 1);
+            Start(Plain);
+            var scheme = Layout.ColorScheme.name;
+            Assert.DoesNotContain(scheme, picked.Concat(new[] { "Day", "Dusk", "Night" }));
+            picked.Add(scheme);
+            Assert.Equal(1, PlayerPrefs.GetInt("played_level" + milestone));
+            Assert.Equal(picked.Count, PlayerPrefs.GetString("color_schemes_list").Split(',').Length);
+        }
+        // A start replays the saved picks, each an index into the schemes left at its pick (Neon,
+        // then Desert), and a milestone played again shows its own pick.
+        PlayerPrefs.SetString("color_schemes_list", "0,2");
+        Saved(19);
         Start(Plain);
-        Assert.Equal(scheme, Layout.ColorScheme.name);
-        Assert.Equal(4, Layout.SchemeMap.AvailableSchemes.Count);
+        Assert.Equal("Desert", Layout.ColorScheme.name);
     }
 
     [Fact]
