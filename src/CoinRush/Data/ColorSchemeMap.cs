@@ -171,7 +171,7 @@ namespace CoinRush.Data
 				{
 					string savedIndexes = HyperCasual.HCPlayerPrefs.GetString("color_schemes_list", string.Empty);
 					// A malformed saved list makes int.Parse throw.
-					nums = Array.ConvertAll(savedIndexes.Split(','), int.Parse);
+					int[] nums = Array.ConvertAll(savedIndexes.Split(','), int.Parse);
 					foreach (int value in nums)
 					{
 						// The indices are replayed in the order they were saved, so that each Pop
@@ -181,7 +181,5 @@ namespace CoinRush.Data
 					}
 				}
 			}
-
-		private int[] nums;
 	}
 }
