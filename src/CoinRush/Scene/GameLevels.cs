@@ -81,8 +81,10 @@ namespace CoinRush.Scene
             levels.Schemes.LevelForcedSchemes = new List<ColorSchemeData> { day, dusk };
             levels.Schemes.AdditionalSchemesTemplate = new List<ColorSchemeData>
             {
-                Scheme("Neon", Color.magenta, Color.cyan), Scheme("Forest", Color.green, new Color(0.4f, 0.3f, 0.2f)),
-                Scheme("Ocean", new Color(0, 0.4f, 0.7f), new Color(1, 0.5f, 0.3f)), Scheme("Desert", new Color(0.9f, 0.8f, 0.5f), new Color(0.6f, 0.3f, 0.1f)),
+                Scheme("Neon", Color.magenta, Color.cyan),
+                Scheme("Forest", Color.green, new Color(0.4f, 0.3f, 0.2f)),
+                Scheme("Ocean", new Color(0, 0.4f, 0.7f), new Color(1, 0.5f, 0.3f)),
+                Scheme("Desert", new Color(0.9f, 0.8f, 0.5f), new Color(0.6f, 0.3f, 0.1f)),
                 Scheme("Candy", new Color(1, 0.7f, 0.8f), new Color(0.5f, 0.2f, 0.6f))
             };
 
