@@ -59,4 +59,9 @@ public class ABTestController : MonoBehaviour
             }
         }
     }
+
+    private void OnDestroy()
+    {
+        AbTestService.OnRecievedConfiguration -= OnRecieveABTestConfiguration;
+    }
 }

@@ -591,6 +591,8 @@ public class GameTests : GameFixture
     [Fact]
     public void J23_Obstacles_MoveWakeRollAccelerateJump_AndPassedOnesFade()
     {
+        // A first load whose collision manager the second one replaces.
+        Start();
         Start(Mover, EnemyCoins, Rolling, Ramp);
         Tap();
         var mover = Find("MovingBlock").transform;
@@ -624,7 +626,7 @@ public class GameTests : GameFixture
         Wait(0.1f);
         Assert.Equal(1.6f, Coin.transform.position.z - z, 2);
         Assert.True(WaitFor(() => Has("AudioSource AdditionalSfx: play Land"), 3));
-        Assert.True(Has("AudioSource AdditionalSfx: play Jump"));
+        Assert.Equal(1, Count("AudioSource AdditionalSfx: play Jump"));
         Assert.Equal(-0.5f, Coin.transform.position.y, 1);
         Assert.True(Coin.alive);
 

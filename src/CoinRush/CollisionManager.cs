@@ -21,6 +21,13 @@ namespace CoinRush
             ColliderTriggerReporter3D.CollisionEnterEvent += ColliderTriggerReporter3D_CollisionEnterEvent;
         }
 
+        private void OnDestroy()
+        {
+            ColliderTriggerReporter3D.TriggerEnterEvent -= ColliderTriggerReporter3D_TriggerEnterEvent;
+            ColliderTriggerReporter3D.TriggerExitEvent -= ColliderTriggerReporter3D_TriggerExitEvent;
+            ColliderTriggerReporter3D.CollisionEnterEvent -= ColliderTriggerReporter3D_CollisionEnterEvent;
+        }
+
         /// <summary>
         /// Every branch tests arg1's tag first and then the tag of arg2's object, so the order of
         /// the pair matters.

@@ -22,6 +22,10 @@ namespace CoinRush.Components
 			GameStateManager.ResetEvent += GameStateManager_ResetEvent;
         }
 
+        void OnDestroy() {
+			GameStateManager.ResetEvent -= GameStateManager_ResetEvent;
+        }
+
 		// Use this for initialization
 		public void Start()
         {

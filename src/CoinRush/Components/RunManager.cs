@@ -533,6 +533,7 @@ namespace CoinRush.Components {
 
         private void OnDestroy() {
             LevelProgressDisplay.ReportCurrentProgress -= UpdateCurrentLevelProgress;
+            PSDKWrapper.PauseGameMusicEvent -= OnApplicationPause;
         }
 
         private void UpdateCurrentLevelProgress(float current_progress) {
