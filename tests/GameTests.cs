@@ -225,12 +225,18 @@ public class GameTests : GameFixture
         Tap();
         Finish();
         var end = Layout.EndSegment;
+        // Rate-us shown and closed on the completed menu brings the menu back; the next run then
+        // holds only its HUD, so Back before the first segment leaves it there.
+        Run.ShowRateUs();
+        Back();
         Click("Next");
         Wait(0.2f);
+        Back();
         Assert.True(Has("Loading Next Level"));
         Assert.Equal(1, Run.ConsecutiveRuns);
         Assert.False(Ui.StartRunMenu.activeSelf);
         Assert.Same(Ui.LevelHud, Top);
+        Assert.False(Ui.LevelCompletedMenu.activeSelf);
         Assert.Same(end, Layout.PreviousEndSegment);
         Assert.Null(Layout.Layout[0].GetComponent<LevelNewStartSegment>());
         Assert.Equal("2", Tmp(Ui.LevelHud, "CurrentLevel"));

@@ -401,6 +401,9 @@ namespace CoinRush.Components
             EntitySetExtensions.SetActiveState(SettingsMenu, false);
             EntitySetExtensions.SetActiveState(QuitHud, false);
             EntitySetExtensions.SetActiveState(SkinConditionScreen,false);
+            // The screens hidden here, and any hidden under them, leave the stack too, so a next
+            // run's HUD is its only entry.
+            activeScreens.RemoveAll(screen => !screen.activeSelf);
 
 
 
