@@ -114,7 +114,8 @@ namespace HyperCasual.PsdkSupport
 
         /// <summary>
         /// Shows the session-start ad only once per resume: the flag is cleared first, so a second
-        /// loaded event cannot show it again.
+        /// loaded event cannot show it again. A location not loaded yet keeps the flag for its
+        /// loaded event.
         /// </summary>
         private void ShowSessionStartIfNeeded()
         {
@@ -137,6 +138,7 @@ namespace HyperCasual.PsdkSupport
                         // The location is not loaded yet; the pending flag records this, and the
                         // loaded event for "sessionStart" calls this method again.
                         sessionStartEventPending = true;
+                        sessionStartRequiredAfterResume = true;
                     }
                 }
                 else

@@ -66,9 +66,8 @@ namespace HyperCasual.PsdkSupport
         }
 
         /// <summary>
-        /// Session start is required once per ready: shown now if loaded; otherwise the flag stays
-        /// set (ShowSessionStartIfNeeded would clear it) and its loaded event shows it. A banner
-        /// asked for before ready is shown now.
+        /// Session start is required once per ready: shown now if loaded, otherwise by its loaded
+        /// event. A banner asked for before ready is shown now.
         /// </summary>
         private void PsdkEvents_OnPsdkReady()
         {
@@ -81,14 +80,7 @@ namespace HyperCasual.PsdkSupport
             remoteGldService = PublishingSdk.RemoteConfig;
             SessionStartState = SessionStateState.Started;
             sessionStartRequiredAfterResume = true;
-            if (IsLocationReady(PSDKLocation.sessionStart))
-            {
-                ShowSessionStartIfNeeded();
-            }
-            else
-            {
-                sessionStartEventPending = true;
-            }
+            ShowSessionStartIfNeeded();
             ResumeBanner();
             PSDKReadyEvent();
         }
