@@ -502,6 +502,16 @@ public class GameTests : GameFixture
     }
 
     [Fact]
+    public void J21_AbTest_NoConfiguration_EndsTheRequestInTheControlGroup()
+    {
+        Sdk(null);
+        Start();
+        Assert.Equal("Included", PlayerPrefs.GetString("Update2_LevelFunnelOptimization_state"));
+        Assert.Equal("control", PlayerPrefs.GetString("Update2_LevelFunnelOptimization_group"));
+        Assert.Equal("LevelListA", Run.GetComponent<LevelFunnelManager>().LevelList.name);
+    }
+
+    [Fact]
     public void J21_AbTest_ExcludedPlayer_SendsRemoveUsersOnce()
     {
         System.Environment.SetEnvironmentVariable("NETWORK_REACHABILITY", "NotReachable");

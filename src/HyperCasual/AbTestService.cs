@@ -91,8 +91,9 @@ namespace HyperCasual
 			}
 
 			// The success callback fills data, and the WaitUntil below checks it every frame
-			// before going on.
-			_ = PSDK.RequestPersistentConfiguration(testData.test_key, c => { data = c; }, error => { });
+			// before going on. A failed request counts as an empty answer, which gives the
+			// control group.
+			_ = PSDK.RequestPersistentConfiguration(testData.test_key, c => { data = c; }, error => { data = new Dictionary<string, object>(); });
 
 			WaitUntil wait = new WaitUntil(() => data != null);
 
