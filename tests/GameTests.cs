@@ -43,6 +43,9 @@ public class GameTests : GameFixture
         var funnel = Run.GetComponent<LevelFunnelManager>();
         Assert.Equal(1, funnel.CurrentLevel);
         Assert.Equal("LevelListB", funnel.LevelList.name);
+        // A second copy of the level-list config (the scene loaded again) keeps the answer's list.
+        new GameObject("ABTest").AddComponent<LevelOptimizationConfig>();
+        Assert.Equal("LevelListB", LevelOptimizationConfig.Instance.LevelsList.name);
         // Funnel B's first generator: two segments of the easy list, then the end.
         Assert.Equal(3, Layout.LayoutTemplate.Count);
         Assert.All(Layout.LayoutTemplate.Take(2), s => Assert.Contains(s.name, new[] { "Blocks", "Mover", "Plain" }));

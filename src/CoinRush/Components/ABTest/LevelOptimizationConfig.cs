@@ -25,11 +25,10 @@ namespace CoinRush.Components.ABTest
             {
                 Instance = this;
                 DontDestroyOnLoad(gameObject);
+                // Only the first copy starts the shared list at the default, until a result
+                // arrives; a later copy leaves the list that result chose.
+                Instance.LevelsList = Instance.LevelsListDefault;
             }
-
-            // This runs for every copy, not only the first, so each Awake puts the shared list
-            // back to the default until a result arrives.
-            Instance.LevelsList = Instance.LevelsListDefault;
         }
 
         public void HandleResponse(string abTestResult)
