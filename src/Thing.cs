@@ -12,6 +12,7 @@ public class Thing : MonoBehaviour {
 	{
 		if (Bounds == null) {
 			Bounds = new GameObject ("Bounds").transform;
+			Bounds.SetParent (transform, false);
 		}
 		Bounds.transform.localScale = boundsSize;
 		// The boxes overlap only if, on every axis, the distance between centres is strictly less

@@ -156,6 +156,10 @@ public class PartsTests : IDisposable
             foreach (var b in things.TakeWhile(b => b != a))
                 Assert.True(Apart(a, b, 0) || Apart(a, b, 2));
         }
+        // A thing without a Bounds box of its own measures one at its own position.
+        var lone = Make("Lone").AddComponent<Thing>();
+        lone.transform.position = things[0].position;
+        Assert.True(lone.IsThingInBounds(things[0].GetComponent<Thing>(), Vector3.one));
         disperser.Clear();
         Assert.Empty(disperser.ThingList);
         Assert.All(things, t => Assert.True(t == null));
