@@ -268,9 +268,9 @@ namespace CoinRush.Components {
             Coin.Instance.Activate();
             ConnectJoystickOnNewRun();
             this.Raise(RunStarting);
-            // This subscribes again on every run and never unsubscribes here, so later runs can
-            // call HandleEnteringSegment several times per entry. The name check in SetSegmentName
-            // limits the effect on the counters.
+            // Every run subscribes, so the handler from an earlier run is taken off first and each
+            // entry calls HandleEnteringSegment once.
+            Coin.Instance.EnteringSegment -= HandleEnteringSegment;
             Coin.Instance.EnteringSegment += HandleEnteringSegment;
             SendDeltaEvent.MissionStarted();
         }

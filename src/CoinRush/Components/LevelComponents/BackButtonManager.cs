@@ -1,6 +1,6 @@
 /*
- * Implements IInitializable with an Initialize that only logs, while Instance and Exists give
- * static access to the manager.
+ * Implements IInitializable with an Initialize that logs and registers the manager, so that
+ * Instance and Exists give static access to it from then on.
  */
 using UnityEngine;
 
@@ -14,6 +14,7 @@ namespace CoinRush.Components.LevelComponents
         public void Initialize()
         {
             Debug.Log("BackButtonManager::Initializing");
+            Instance = this;
         }
     }
 }
