@@ -15,7 +15,7 @@ using UnityEngine.UI;
 using UnityEngine.Video;
 using Xunit;
 
-// The game jobs 1-25 of JOBS.md through the scene the start builds, then the rules they rest on.
+// What a player does and sees, through the scene the start builds; then the rules that play rests on.
 public class GameTests : GameFixture
 {
     static readonly Vector3 CoinStart = new Vector3(0, 0.5f, -1);
@@ -36,7 +36,7 @@ public class GameTests : GameFixture
     static void Finish() => Assert.True(WaitFor(() => Ui.LevelCompletedMenu.activeSelf, 15));
 
     [Fact]
-    public void J01_Launch_ReadsSavedLevel_BuildsItsLayout_ShowsBanner_WaitsPausedAtStartMenu()
+    public void Launch_ReadsSavedLevel_BuildsItsLayout_ShowsBanner_WaitsPausedAtStartMenu()
     {
         Saved(1);
         Start();
@@ -61,7 +61,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J02_Touch_ClosesStartMenu_OpensHudAndTutorial_RollsTheCoin()
+    public void Touch_ClosesStartMenu_OpensHudAndTutorial_RollsTheCoin()
     {
         Start(Plain);
         Tap();
@@ -77,7 +77,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J03_SidewaysDrag_TurnsTheCoinThatWay_ReleaseKeepsTheHeading()
+    public void SidewaysDrag_TurnsTheCoinThatWay_ReleaseKeepsTheHeading()
     {
         Start(Plain);
         Tap();
@@ -97,7 +97,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J04_SegmentEntries_AreCounted_ProgressRises_DebugViewShowsThem()
+    public void SegmentEntries_AreCounted_ProgressRises_DebugViewShowsThem()
     {
         DevelopmentBuild();
         Start(Plain, Blocks);
@@ -118,7 +118,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J05_HittingAnEnemy_KillsTheCoin_ReportsIt_OffersRevivePast30Percent()
+    public void HittingAnEnemy_KillsTheCoin_ReportsIt_OffersRevivePast30Percent()
     {
         Start(Blocks);
         Tap();
@@ -145,7 +145,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J06_ReviveScreen_CountsDown_ShowsRetryAfter2s_TimesOutToFailedMenu()
+    public void ReviveScreen_CountsDown_ShowsRetryAfter2s_TimesOutToFailedMenu()
     {
         Start(Blocks);
         HitBlock();
@@ -163,7 +163,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J07_RetryFromTheFailedMenu_StartsTheSameLevelAgain()
+    public void RetryFromTheFailedMenu_StartsTheSameLevelAgain()
     {
         Start(Blocks);
         HitBlock();
@@ -188,7 +188,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J08_SteeringOffTheTrack_TheCoinFallsDies_AndTheRunFails()
+    public void SteeringOffTheTrack_TheCoinFallsDies_AndTheRunFails()
     {
         Start(Plain, Plain, Plain, Plain);
         Tap();
@@ -203,7 +203,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J09_Finish_PlaysTheSequence_SavesLevelAndHighest_OpensCompletedMenu()
+    public void Finish_PlaysTheSequence_SavesLevelAndHighest_OpensCompletedMenu()
     {
         Saved(2, 1);
         Start(Plain);
@@ -222,7 +222,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J10_NextLevel_ContinuesFromTheEndSegment()
+    public void NextLevel_ContinuesFromTheEndSegment()
     {
         Start(Plain);
         Tap();
@@ -249,7 +249,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J11_Pause_Resume_RestartFromPause_AndTheBackgroundPauses()
+    public void Pause_Resume_RestartFromPause_AndTheBackgroundPauses()
     {
         Start(Plain, Plain);
         Tap();
@@ -275,7 +275,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J12_BackKey_QuitScreen_ClosesIt_PausesAndResumes_RetriesAfterAFail()
+    public void BackKey_QuitScreen_ClosesIt_PausesAndResumes_RetriesAfterAFail()
     {
         Start(Blocks);
         Back();
@@ -307,7 +307,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J13_Settings_SoundToggle_IsSavedAndAppliedToTheSources()
+    public void Settings_SoundToggle_IsSavedAndAppliedToTheSources()
     {
         Start();
         Click("Settings");
@@ -326,7 +326,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J14_Skins_CardsAndCounter_UnlockedCardSelects_LockedCardShowsItsCondition()
+    public void Skins_CardsAndCounter_UnlockedCardSelects_LockedCardShowsItsCondition()
     {
         Saved(0, 1);
         Start();
@@ -358,7 +358,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J15_RateUs_ShownByRunManager_BackClosesAndReportsIt_SettingsAsksOnlineOnly()
+    public void RateUs_ShownByRunManager_BackClosesAndReportsIt_SettingsAsksOnlineOnly()
     {
         Start(Plain, Plain);
         Click("Settings");
@@ -379,7 +379,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J16_Ads_BannerAtEachRun_InterstitialsSettleWhenClosedOrFailed_SessionStartOnce()
+    public void Ads_BannerAtEachRun_InterstitialsSettleWhenClosedOrFailed_SessionStartOnce()
     {
         Start(Plain);
         Assert.Equal(1, Count("Psdk ads: banner shown"));
@@ -401,7 +401,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J17_Purchases_PriceShown_BuyingAnswersUnpaid_RestoreReportsBack()
+    public void Purchases_PriceShown_BuyingAnswersUnpaid_RestoreReportsBack()
     {
         // A button that wakes before billing is ready waits disabled; billing's ready call
         // enables it with the price.
@@ -435,7 +435,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J18_MoreApps_ShowsItsLocationOnline_TheNoInternetMessageOffline()
+    public void MoreApps_ShowsItsLocationOnline_TheNoInternetMessageOffline()
     {
         Start();
         var button = Find("MoreApps").GetComponent<Button>();
@@ -453,7 +453,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J19_PrivacyPanel_OpensItsLinks_AndThePrivacySettings()
+    public void PrivacyPanel_OpensItsLinks_AndThePrivacySettings()
     {
         Start();
         Click("Settings");
@@ -473,7 +473,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J20_NativeCampaign_PlaysTheCampaignVideo_OnlyWhenTheSdkHasOne()
+    public void NativeCampaign_PlaysTheCampaignVideo_OnlyWhenTheSdkHasOne()
     {
         Sdk(FunnelB, campaign: true);
         Start();
@@ -489,7 +489,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J21_AbTest_FirstRunRequestsAndSavesTheGroup_LaterRunsReuseIt()
+    public void AbTest_FirstRunRequestsAndSavesTheGroup_LaterRunsReuseIt()
     {
         Sdk(FunnelA);
         Start();
@@ -505,7 +505,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J21_AbTest_NoConfiguration_EndsTheRequestInTheControlGroup()
+    public void AbTest_NoConfiguration_EndsTheRequestInTheControlGroup()
     {
         Sdk(null);
         Start();
@@ -515,7 +515,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J21_AbTest_ExcludedPlayer_SendsRemoveUsersOnce()
+    public void AbTest_ExcludedPlayer_SendsRemoveUsersOnce()
     {
         System.Environment.SetEnvironmentVariable("NETWORK_REACHABILITY", "NotReachable");
         Start();
@@ -530,7 +530,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J22_DebugMenu_EveryControl()
+    public void DebugMenu_EveryControl()
     {
         Start();
         Assert.Null(Find("AdsToggle"));
@@ -558,7 +558,7 @@ public class GameTests : GameFixture
         Assert.Equal(Layout.ColorScheme.BackgroundColor, UnityEngine.Camera.main.backgroundColor);
 
         Click("Blocks");
-        Assert.Equal(new[] { 1 }, Layout.TestIndexes);
+        Assert.Equal(new[] { Blocks }, Layout.TestIndexes);
         Assert.Equal("Blocks [0]", Find("Blocks").GetComponentInChildren<Text>().text);
         Click("CreateLayout");
         Assert.Equal(new[] { "Blocks", "End" }, Layout.LayoutTemplate.Select(s => s.name));
@@ -608,7 +608,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J23_Obstacles_MoveWakeRollAccelerateJump_AndPassedOnesFade()
+    public void Obstacles_MoveWakeRollAccelerateJump_AndPassedOnesFade()
     {
         // A first load whose collision manager the second one replaces.
         Start();
@@ -667,7 +667,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J24_Sound_NamedClipsPlay_AndTheSettingSurvivesARestart()
+    public void Sound_NamedClipsPlay_AndTheSettingSurvivesARestart()
     {
         Start(Plain);
         Tap();
@@ -688,7 +688,7 @@ public class GameTests : GameFixture
     }
 
     [Fact]
-    public void J25_Cameras_FollowOnRunStart_AndTheChoiceSurvivesARestart()
+    public void Cameras_FollowOnRunStart_AndTheChoiceSurvivesARestart()
     {
         DevelopmentBuild();
         Start(Plain);

@@ -15,7 +15,7 @@ using UnityEngine;
 using Xunit;
 using Range = HyperCasual.Core.Data.Range;
 
-// Issue 7: the three mends and jobs 26-31.
+// The public pieces that the game scene does not start, each called on its own.
 public class PartsTests : IDisposable
 {
     readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "parts-" + Guid.NewGuid())).FullName;
