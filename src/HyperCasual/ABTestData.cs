@@ -57,8 +57,7 @@ namespace HyperCasual
             {
                 // Stored as an int, since PlayerPrefs has no bool: 1 means true, and an absent key
                 // reads as false.
-                int val = PlayerPrefs.GetInt($"{test_key}_remove_users", 0);
-                return val == 1;
+                return PlayerPrefs.GetInt($"{test_key}_remove_users", 0) == 1;
             } 
             set
             {

@@ -95,9 +95,7 @@ namespace HyperCasual
 			// control group.
 			_ = PSDK.RequestPersistentConfiguration(testData.test_key, c => { data = c; }, error => { data = new Dictionary<string, object>(); });
 
-			WaitUntil wait = new WaitUntil(() => data != null);
-
-			yield return wait;
+			yield return new WaitUntil(() => data != null);
 
 			Debug.LogFormat("===AB Test Service::Recieved Configuration::{0}", new MiniJSON.MiniJSON(data));
 

@@ -20,10 +20,9 @@ namespace CoinRush.Components {
         public void Update() {
             if (!Coin.alive) return;
 
-            var raycastHit = new RaycastHit();
             var ray = new Ray(transform.position, Vector3.down);
             // Infinite-length ray straight down, so any collider anywhere below counts as ground.
-            var onGround = Physics.Raycast(ray, out raycastHit);
+            var onGround = Physics.Raycast(ray, out _);
 
             // timer while feet are off the ground
             if (onGround) {

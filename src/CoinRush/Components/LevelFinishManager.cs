@@ -154,10 +154,9 @@ namespace CoinRush.Components {
       var duration = 3f;
 
       while(duration > 0) {
-        var y = Coin.Instance.Body.velocity.y;
         // Keeps the physics-driven vertical speed so gravity still acts, while the horizontal part
         // is held for 3 seconds.
-        velocity.y = y;
+        velocity.y = Coin.Instance.Body.velocity.y;
         Coin.Instance.Body.velocity = velocity;
         duration -= Time.deltaTime;
         yield return null;

@@ -345,8 +345,7 @@ namespace CoinRush.Components
             var finish_line = EndSegment.GetComponentInChildren<FinishLine>(true).transform;
             // Track length is measured along world z. Example: a finish line at z = 120 gives
             // LevelSize 119.
-            var finish_x = finish_line.position.z;
-            LevelSize = finish_x - 1;
+            LevelSize = finish_line.position.z - 1;
         }
 
         private List<GameObject> CreateLayoutTemplate()

@@ -26,9 +26,7 @@ namespace CoinRush.Components {
         }
 
         float GenerateRandom(float range) {
-            Interval interval = new Interval(-range, range);
-
-            return interval.GetRandom();
+            return new Interval(-range, range).GetRandom();
         }
     }
 }

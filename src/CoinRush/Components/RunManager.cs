@@ -410,7 +410,7 @@ namespace CoinRush.Components {
 
             // lastActiveSegment can be null before any reset has run, so null is reported as
             // "StartSegment".
-            string last = this.GetLastActiveSegment() == null ? "StartSegment" : this.GetLastActiveSegment().ToString();
+            string last = this.GetLastActiveSegment() == null ? "StartSegment" : this.GetLastActiveSegment();
             SendDeltaEvent.LogSegmentsInfo(last, preLastActiveSegment, segmentIndex);
             SendDeltaEvent.MissionFailed();
 
@@ -462,8 +462,7 @@ namespace CoinRush.Components {
             objectDistance = objectDistance >= 0 ? objectDistance <= 1 ? objectDistance : 1 : 0;
             // The cast truncates toward zero, so 0.309 becomes 30. That is not above the revive
             // threshold of 30.
-            int convertedDistance = (int) (objectDistance * 100);
-            return convertedDistance;
+            return (int) (objectDistance * 100);
         }
 
         private IEnumerator HandleRunCompleted() {

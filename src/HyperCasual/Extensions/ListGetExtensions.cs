@@ -16,8 +16,7 @@ namespace HyperCasual.Extensions
         
         public static T GetRandom<T>(this List<T> list)
         {
-            var i = Random.Range(0, list.Count);
-            return list[i];
+            return list[Random.Range(0, list.Count)];
         }
     }
 }

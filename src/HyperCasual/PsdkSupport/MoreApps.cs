@@ -55,8 +55,7 @@ namespace HyperCasual.PsdkSupport
 			if (!PSDKWrapper.Instance.IsMoreAppsReady()) return;
 
 			Debug.Log("Sending MoreApps Request");
-			var button = gameObject.GetComponent<Button>();
-			button.interactable = false;
+			gameObject.GetComponent<Button>().interactable = false;
 
 
 			PSDKWrapper.Instance.RequestMoreApps().Then(value =>

@@ -95,7 +95,7 @@ namespace HyperCasual.PsdkSupport
             
             GetComponent<Button>().interactable = on;
             cg.interactable = on;
-            cg.blocksRaycasts = @on;
+            cg.blocksRaycasts = on;
         }
 		
         public void Start()
@@ -105,7 +105,7 @@ namespace HyperCasual.PsdkSupport
             PSDKWrapper.BillingPurchaseFailed += PsdkWrapperOnBillingPurchaseFailed;
         }
 
-        void PsdkWrapperOnBillingPurchaseFailed(string obj)
+        void PsdkWrapperOnBillingPurchaseFailed(string id)
         {
             GetComponent<Button>().interactable = true;
         }
