@@ -3,8 +3,8 @@
 // then loads every ad location it was given; a shown location is closed (and loaded again) a frame
 // later; banners, rate-us, privacy and analytics calls are logged; billing is ready and answers
 // unpaid. Prices, remote configurations, native campaigns and whether there are privacy settings
-// come from the SDK_CONFIG_FILE JSON (SdkConfigFile). A hidden GameObject runs the frame-later steps; after the engine's reset the
-// next Start begins afresh.
+// come from the SDK_CONFIG_FILE JSON (SdkConfigFile). A hidden GameObject runs the frame-later
+// steps; after the engine's reset the next Start begins afresh.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,6 +29,7 @@ namespace Psdk
         public static event Action BannerClosed = delegate { };
         public static event Action<bool> SocialAuthenticated = delegate { };
         public static event Action SocialSignedOut = delegate { };
+
         public static event Action<string> PurchaseSucceeded = delegate { };
         public static event Action<string> PurchaseFailed = delegate { };
         public static event Action<bool> PurchasesRestored = delegate { };

@@ -24,7 +24,7 @@ namespace UnityEngine
 
         internal static GameObject CreateCopies(GameObject src, Dictionary<object, object> map)
         {
-            var copy = new GameObject(src.name, src.tr.GetType(), true) { tag = src.tag, layer = src.layer };
+            var copy = new GameObject(src.name, src.tr.GetType()) { tag = src.tag, layer = src.layer };
             copy.SetActiveRaw(src.activeSelf);
             map[src] = copy;
             map[src.tr] = copy.tr;

@@ -2,7 +2,6 @@
 // state, coroutines, Invoke timers and print.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {

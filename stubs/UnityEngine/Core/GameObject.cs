@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -14,8 +13,8 @@ namespace UnityEngine
         bool activeSelfField = true;
         string tagField = "Untagged";
 
-        public GameObject(string name) : this(name, typeof(Transform), true) { if (activeInHierarchy) Lifecycle.Activate(this); }
-        internal GameObject(string name, Type transformType, bool register)
+        public GameObject(string name) : this(name, typeof(Transform)) { if (activeInHierarchy) Lifecycle.Activate(this); }
+        internal GameObject(string name, Type transformType)
         {
             this.name = name;
             tr = (Transform)CreateComponent(transformType);
@@ -74,8 +73,7 @@ namespace UnityEngine
                 return tr;
             }
             foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { rc.m_Type0 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                if (rc.m_Type0 != null && GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
             var c = CreateComponent(componentType);
             if (activeInHierarchy) Lifecycle.ActivateComponent(c);
             return c;

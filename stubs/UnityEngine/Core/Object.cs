@@ -60,7 +60,7 @@ namespace UnityEngine
             var root = Cloner.CreateCopies(srcGo, map);
             Func<object, object> remap = o => o != null && map.TryGetValue(o, out var c) ? c : o;
             foreach (var pair in map.ToList())
-                if (pair.Key is Component sc) Cloner.CopyFields(sc, (Component)pair.Value, remap);
+                if (pair.Key is Component sc) Cloner.CopyFields(sc, pair.Value, remap);
             root.name = srcGo.name + "(Clone)";
             var st = srcGo.transform; var rt = root.transform;
             if (parent != null)

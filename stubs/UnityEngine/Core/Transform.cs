@@ -1,6 +1,5 @@
 // Stand-in for the engine's Transform: parent/children hierarchy with local and world position,
 // rotation and scale (world values follow the parent chain), and the usual helpers.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 

@@ -1,7 +1,6 @@
 // Stand-in for the engine's geometry and curve value types: Bounds, Ray,
 // AnimationCurve/Keyframe (linear evaluation, clamped at the ends) and LayerMask.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {

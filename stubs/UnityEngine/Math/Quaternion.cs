@@ -1,6 +1,5 @@
 // Stand-in for the engine's Quaternion: rotations, Euler angles in the engine's Z-X-Y order (degrees).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
