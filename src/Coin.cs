@@ -347,7 +347,7 @@ public class Coin : MonoBehaviour
         this.Raise(Died);
     }
 
-    public void Fall2()
+    public void PlayFallGroundSound()
     {
         SingletonLoad<SoundManager>.Instance.PlayConflictingSound("FallGround");
     }

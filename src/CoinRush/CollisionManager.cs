@@ -29,87 +29,87 @@ namespace CoinRush
         }
 
         /// <summary>
-        /// Every branch tests arg1's tag first and then the tag of arg2's object, so the order of
-        /// the pair matters.
+        /// Every branch tests the reporter's tag first and then the tag of the object it touched,
+        /// so the order of the pair matters.
         /// </summary>
-        private void ColliderTriggerReporter3D_CollisionEnterEvent(GameObject arg1, Collision arg2)
+        private void ColliderTriggerReporter3D_CollisionEnterEvent(GameObject reporter, Collision collision)
         {
             // An enemy touching the player hits the coin and logs the enemy's name. Contacts with
             // anything other than the player or another enemy end the handler here.
-            if (arg1.CompareTag("Enemy"))
+            if (reporter.CompareTag("Enemy"))
             {
-                if (arg2.gameObject.CompareTag("Player"))
+                if (collision.gameObject.CompareTag("Player"))
                 {
-                    Coin.Instance.HitObstacle(arg1.gameObject);
-                    Logging.SendDeltaEvent.LogObstacleInfo(arg1.gameObject.name);
+                    Coin.Instance.HitObstacle(reporter);
+                    Logging.SendDeltaEvent.LogObstacleInfo(reporter.name);
                 }
-                else if (!arg2.gameObject.CompareTag("Enemy"))
+                else if (!collision.gameObject.CompareTag("Enemy"))
                 {
                     return;
                 }
                 // The EnemyCoin may sit on the reporting object or on one of its parents, while
                 // the Follower must be on the object itself. Either, both or neither may be
                 // present.
-                EnemyCoin enemy = arg1.gameObject.GetComponentInParent<EnemyCoin>();
+                EnemyCoin enemy = reporter.GetComponentInParent<EnemyCoin>();
                 if (enemy != null)
-                    enemy.HitObstacle(arg2.gameObject);
+                    enemy.HitObstacle(collision.gameObject);
                 
-                Follower follower = arg1.gameObject.GetComponent<Follower>();
+                Follower follower = reporter.GetComponent<Follower>();
                 if (follower != null)
                 {
-                    follower.HitObstacle(arg2.gameObject);
+                    follower.HitObstacle(collision.gameObject);
                 }
             }
 
             // This handles the same pairing when the player side raises the event. If both objects
             // report the contact, HitObstacle runs twice.
-            if (arg1.CompareTag("Player") && arg2.gameObject.CompareTag("Enemy"))
+            if (reporter.CompareTag("Player") && collision.gameObject.CompareTag("Enemy"))
             {
-                Coin.Instance.HitObstacle(arg2.gameObject);
-                Logging.SendDeltaEvent.LogObstacleInfo(arg2.gameObject.name);
+                Coin.Instance.HitObstacle(collision.gameObject);
+                Logging.SendDeltaEvent.LogObstacleInfo(collision.gameObject.name);
             }
 
             // A floor-to-detector contact may arrive as a collision here or as a trigger below,
-            // and both paths call Fall2.
-            if (arg1.CompareTag("Floor") && arg2.gameObject.CompareTag("Detector"))
+            // and both paths call PlayFallGroundSound.
+            if (reporter.CompareTag("Floor") && collision.gameObject.CompareTag("Detector"))
             {
-                Coin.Instance.Fall2();
+                Coin.Instance.PlayFallGroundSound();
             }
 
-            if(arg1.CompareTag("Player") && arg2.gameObject.CompareTag("Ramp"))
+            if(reporter.CompareTag("Player") && collision.gameObject.CompareTag("Ramp"))
             {
                 // The Accelerator passed here is null when the ramp has no such component.
-                Coin.Instance.CheckIfCoinHasLanded(arg2.gameObject.GetComponent<Accelerator>());
+                Coin.Instance.CheckIfCoinHasLanded(collision.gameObject.GetComponent<Accelerator>());
             }
         }
 
         int fallCount;
 
-        private void ColliderTriggerReporter3D_TriggerEnterEvent(GameObject arg1, Collider arg2)
+        private void ColliderTriggerReporter3D_TriggerEnterEvent(GameObject reporter, Collider other)
         {
-            if (arg1.CompareTag("Player") && arg2.gameObject.CompareTag("Accelerator"))
+            if (reporter.CompareTag("Player") && other.gameObject.CompareTag("Accelerator"))
             {
-                Coin.Instance.SetAccelerator(arg2.gameObject.GetComponent<Accelerator>());
+                Coin.Instance.SetAccelerator(other.gameObject.GetComponent<Accelerator>());
             }
             // The floor-to-detector pairing is repeated for trigger colliders, which do not raise
             // collision events.
-            if (arg1.CompareTag("Floor") && arg2.gameObject.CompareTag("Detector"))
+            if (reporter.CompareTag("Floor") && other.gameObject.CompareTag("Detector"))
             {
                 fallCount++;
-                Coin.Instance.Fall2();
+                Coin.Instance.PlayFallGroundSound();
                 fallCount = 0;
             }
         }
 
-        private void ColliderTriggerReporter3D_TriggerExitEvent(GameObject arg1, Collider arg2)
+        private void ColliderTriggerReporter3D_TriggerExitEvent(GameObject reporter, Collider other)
         {
-            if (arg1.CompareTag("Player") && arg2.gameObject.CompareTag("Accelerator"))
+            if (reporter.CompareTag("Player") && other.gameObject.CompareTag("Accelerator"))
             {
                 Coin.Instance.SetAccelerator(null);
             }
             // The jump is triggered when the player leaves the RampAccelerator volume, not when it
             // enters.
-            if (arg1.CompareTag("Player") && arg2.gameObject.CompareTag("RampAccelerator"))
+            if (reporter.CompareTag("Player") && other.gameObject.CompareTag("RampAccelerator"))
             {
                 Coin.Instance.Jump();
             }

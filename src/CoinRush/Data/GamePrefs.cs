@@ -92,9 +92,9 @@ namespace CoinRush.Data
 		/// <summary>
 		/// SetIsSoundEnabled, sets whether the sound is enabled in prefs for storage
 		/// </summary>
-		public static void SetIsSoundEnabled(int index)
+		public static void SetIsSoundEnabled(int value)
 		{
-			PlayerPrefs.SetInt("is_sound_enabled", index);
+			PlayerPrefs.SetInt("is_sound_enabled", value);
 		}
 
 		/// <summary>
@@ -115,9 +115,9 @@ namespace CoinRush.Data
 		/// <summary>
 		/// SetFirstTimeUserExperience, used to set the Tutorial go to true
 		/// </summary>
-		public static void SetFirstTimeUserExperience(int index)
+		public static void SetFirstTimeUserExperience(int value)
 		{
-			PlayerPrefs.SetInt("ftue", index);
+			PlayerPrefs.SetInt("ftue", value);
 		}
 	}
 }
