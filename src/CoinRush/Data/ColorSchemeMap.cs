@@ -51,7 +51,7 @@ namespace CoinRush.Data
 		/// <summary>
 		/// LevelWithNewColorAlreadyPlayed, used if the next level has been played
 		/// </summary>
-		public bool LevelWithNewColorAlreadyPlayer(int level)
+		public bool LevelWithNewColorAlreadyPlayed(int level)
 		{
 			if (schemeChangeLevel.Contains(level + 1))
 			{
@@ -83,7 +83,7 @@ namespace CoinRush.Data
 			}
 			else
 			{
-				if (LevelWithNewColorAlreadyPlayer(level))
+				if (LevelWithNewColorAlreadyPlayed(level))
                 {
 					// A revisited milestone shows the last available scheme.
 					return AvailableSchemes[AvailableSchemes.Count - 1];
@@ -91,8 +91,7 @@ namespace CoinRush.Data
 
 				if (ShouldAddNewColorScheme(level))
 				{
-					ColorSchemeData newScheme = CheckForNewColorScheme(level);
-					return newScheme;
+					return CheckForNewColorScheme(level);
 				}
 
 				RefreshIndexList();
@@ -156,28 +155,25 @@ namespace CoinRush.Data
 				AvailableSchemes = new List<ColorSchemeData>();
 				while (!copy.IsEmpty())
 				{
-					var next = copy.PopFirst();
-					AvailableSchemes.Add(next);
+					AvailableSchemes.Add(copy.PopFirst());
 				}
 
 				List<ColorSchemeData> copyAdditional = AdditionalSchemesTemplate.ToList<ColorSchemeData>();
 				AdditionalSchemes = new List<ColorSchemeData>();
 				while (!copyAdditional.IsEmpty())
 				{
-					var next = copyAdditional.PopFirst();
-					AdditionalSchemes.Add(next);
+					AdditionalSchemes.Add(copyAdditional.PopFirst());
 				}
 				if (PlayerPrefs.GetString("color_schemes_list") != string.Empty)
 				{
 					string savedIndexes = HyperCasual.HCPlayerPrefs.GetString("color_schemes_list", string.Empty);
 					// A malformed saved list makes int.Parse throw.
-					int[] nums = Array.ConvertAll(savedIndexes.Split(','), int.Parse);
-					foreach (int value in nums)
+					int[] savedPicks = Array.ConvertAll(savedIndexes.Split(','), int.Parse);
+					foreach (int value in savedPicks)
 					{
 						// The indices are replayed in the order they were saved, so that each Pop
 						// sees the same list state as the original pick.
-						ColorSchemeData tempScheme = AdditionalSchemes.Pop(value);
-						AvailableSchemes.Add(tempScheme);
+						AvailableSchemes.Add(AdditionalSchemes.Pop(value));
 					}
 				}
 			}

@@ -22,8 +22,7 @@ namespace CoinRush.Skins
             _current = current;
             uiText.text = string.Format(format, current, total);
             // Multiplying by 1f forces float division, so 3 and 10 give 0.3 rather than integer 0.
-            float percentage = (current * 1f) / total;
-            fillImage.fillAmount = percentage;
+            fillImage.fillAmount = (current * 1f) / total;
         }
         private void OnEnable()
         {

@@ -112,7 +112,6 @@ namespace CoinRush.UIComponents
                 targetColor = new Color(0.27f, 0.27f, 0.26f, 1);
             }
 
-            Color color = frame.color;
             frame.color = targetColor;
         }
 
@@ -120,9 +119,8 @@ namespace CoinRush.UIComponents
         {
             icon.sprite = Data.icon;
             // Locked icons drop to 0.34 alpha while their RGB tint stays as it was.
-            float alpha = Data.Unlocked ? 1f : .34f;
             Color color = icon.color;
-            color.a = alpha;
+            color.a = Data.Unlocked ? 1f : .34f;
             icon.color = color;
         }
 
