@@ -65,7 +65,7 @@ namespace CoinRush.Components
         private void HandleEnteringSegment(object sender, EventArgs args)
         {
             // No active segment, or a bare "Segment" name, is shown as "StartSegment".
-            var segment_name = RunManager.Instance.GetLastActiveSegment() == null ? "StartSegment" : RunManager.Instance.GetLastActiveSegment();
+            var segment_name = RunManager.Instance.GetLastActiveSegment() ?? "StartSegment";
             segment_name = segment_name == "Segment" ? "StartSegment" : segment_name;
             this.SegmentNameDisplay.text = segment_name;
          
@@ -81,7 +81,7 @@ namespace CoinRush.Components
             this.LevelNameDisplay.text = $"{funnel.LevelList.name}";
 
             var layout = this.Run.GetComponent<LevelLayoutManager>();
-            var segment_name = RunManager.Instance.GetLastActiveSegment() == null ? "StartSegment" : RunManager.Instance.GetLastActiveSegment();
+            var segment_name = RunManager.Instance.GetLastActiveSegment() ?? "StartSegment";
             segment_name = segment_name == "Segment" ? "StartSegment" : segment_name;
             this.SegmentNameDisplay.text = segment_name;
             // The count restarts at 1 on each new run.

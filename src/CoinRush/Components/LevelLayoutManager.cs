@@ -204,7 +204,7 @@ namespace CoinRush.Components
             {
                 var mark = false;
                 //부활시 저장해 놓은 마지막 액티브 세그먼트 체크
-                string _next_segment_check = RunManager.Instance.GetLastActiveSegment()!=null?  RunManager.Instance.GetLastActiveSegment(): "NewStart";
+                string _next_segment_check = RunManager.Instance.GetLastActiveSegment() ?? "NewStart";
                 
 
                 while (!remaining.IsEmpty())

@@ -410,7 +410,7 @@ namespace CoinRush.Components {
 
             // lastActiveSegment can be null before any reset has run, so null is reported as
             // "StartSegment".
-            string last = this.GetLastActiveSegment() == null ? "StartSegment" : this.GetLastActiveSegment();
+            string last = this.GetLastActiveSegment() ?? "StartSegment";
             SendDeltaEvent.LogSegmentsInfo(last, preLastActiveSegment, segmentIndex);
             SendDeltaEvent.MissionFailed();
 
